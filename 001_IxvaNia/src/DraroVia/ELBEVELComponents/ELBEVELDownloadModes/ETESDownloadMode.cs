@@ -1,0 +1,9 @@
+namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
+{
+    public enum ETESDownloadMode
+    {
+        None,
+        WebClient,
+        Max
+    }
+}

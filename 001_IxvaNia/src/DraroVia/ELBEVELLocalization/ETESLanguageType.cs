@@ -1,0 +1,11 @@
+namespace DraroVia.ELBEVELLocalization
+{
+    public enum ETESLanguageType
+    {
+        None,
+        Korean,
+        English,
+        Japanese,
+        Max
+    }
+}

@@ -1,0 +1,40 @@
+namespace IxvaNia.Classes.ELBEVELApplicationTasks
+{
+    public enum ETESApplicationTaskType
+    {
+        None,
+        CheckingRouterInfo,
+        CheckingGameLauncherUpdater,
+        UpdateGameLauncherUpdater,
+        CheckingGameClientManifest,
+        CheckingGameClient,
+        InstallGameClient,
+        UpdateGameClient,
+        ExecuteGameClient,
+        Max
+    }
+
+    public enum ETESIntegrityCompleteType
+    {
+        None,
+        Integrity,
+        NotIntegrity,
+        Max
+    }
+
+    public enum ETESFileIntegrityState
+    {
+        None,
+        Integrity,
+        NotExists,
+        CheckSumError,
+        Max
+    }
+
+    internal struct FTESIntegrityCheckFileInfo
+    {
+        public int _index;
+        public string _filename;
+        public string _hash;
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxvaNia.Classes.ELBEVELNetwork
+{
+    public struct FTESRemoteRouterInfo
+    {
+        public string _cdn;
+        public string _auth;
+        public string _login;
+    }
+}

@@ -1,0 +1,8 @@
+namespace DraroVia.ELBEVELComponents
+{
+    public struct FTESDownloadCompleteData
+    {
+        public string      _errorMessage;
+        public string      _downloadString;
+    }
+}

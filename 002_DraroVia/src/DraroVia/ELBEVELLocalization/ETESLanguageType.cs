@@ -1,0 +1,13 @@
+namespace DraroVia.ELBEVELLocalization
+{
+    public enum ETESLanguageType
+    {
+        None = 0,
+
+        Korean,
+        English,
+        Japanese,
+
+        Max
+    }
+}

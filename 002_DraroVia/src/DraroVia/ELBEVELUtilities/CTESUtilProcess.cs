@@ -1,0 +1,107 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+
+namespace DraroVia.ELBEVELUtilities;
+
+public static class CTESUtilProcess
+{
+    public static bool SafeExecuteProcess(string filename, string[] args = null)
+    {
+        if (args == null) return SafeExecuteProcess(filename, new StringBuilder());
+
+        var arguments = new StringBuilder();
+
+        foreach (var arg in args) arguments.Append(arg + " ");
+
+        return SafeExecuteProcess(filename, arguments);
+    }
+
+    public static void SafeKillProcess(this Process process)
+    {
+        try
+        {
+            process.Kill();
+        }
+        catch (Exception e)
+        {
+            if (MessageBox.Show(e.Message) == DialogResult.OK) Application.Exit();
+        }
+    }
+
+    public static bool SafeExecuteProcess(string filename, StringBuilder arguments)
+    {
+        if (new FileInfo(filename).Exists)
+        {
+            try
+            {
+                if (arguments.Length > 1)
+                    Process.Start(filename, arguments.ToString());
+                else
+                    Process.Start(filename);
+                return true;
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(string.Format("Execute Failed : {0}", e));
+
+                return false;
+            }
+        }
+
+        MessageBox.Show(string.Format("Execute Failed : {0}", filename));
+
+        return false;
+    }
+
+    public static bool IsRunningProcess(string processName)
+    {
+        var processList = Process.GetProcessesByName(processName);
+        if (processList.Length != 0) return true;
+
+        return false;
+    }
+
+    public static Process CheckForAlreadyRunningProcess(string processName)
+    {
+        var processList = Process.GetProcessesByName(processName);
+        if (processList.Length != 0) return processList[0];
+
+        return null;
+    }
+
+    public static Process CheckForDuplicateRunningProcesses()
+    {
+        var current = Process.GetCurrentProcess();
+        var processList = Process.GetProcessesByName(current.ProcessName);
+
+        if (processList.Length > 1)
+            for (var index = 0; index < processList.Length; index++)
+                if (processList[index].Id != current.Id)
+                    return processList[index];
+
+        return null;
+    }
+
+    public static void FocusProcess(Process process)
+    {
+        var placement = new FTESWindowPlacement();
+        ELBEVELUtilExtern.GetWindowPlacement(process.MainWindowHandle, ref placement);
+        if (placement.showCmd == 2)
+        {
+            if (placement.flags == 0)
+                ELBEVELUtilExtern.ShowWindowAsync(process.MainWindowHandle, ETESShowWindowType.ShowNormal);
+            else
+                ELBEVELUtilExtern.ShowWindowAsync(process.MainWindowHandle, ETESShowWindowType.ShowMaximized);
+        }
+        else
+        {
+            ELBEVELUtilExtern.ShowWindowAsync(process.MainWindowHandle, ETESShowWindowType.ShowNormal);
+        }
+
+        ELBEVELUtilExtern.BringWindowToTop(process.MainWindowHandle);
+        ELBEVELUtilExtern.SetForegroundWindow(process.MainWindowHandle);
+    }
+}

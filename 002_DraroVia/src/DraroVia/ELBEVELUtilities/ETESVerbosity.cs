@@ -1,0 +1,13 @@
+namespace DraroVia.ELBEVELUtilities
+{
+    public enum ETESVerbosity
+    {
+        None = 0,
+
+        Display,
+        Warning,
+        Error,
+
+        Max
+    }
+}

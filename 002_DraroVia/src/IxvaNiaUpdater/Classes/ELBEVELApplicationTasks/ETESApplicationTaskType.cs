@@ -1,0 +1,14 @@
+namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
+{
+    public enum ETESApplicationTaskType
+    {
+        None = 0,
+        CheckingRouterInfo,
+        CheckingGameLauncherManifest,
+        CheckingGameLauncher,
+        UpdateGameLauncher,
+        ExecuteGameLauncher,
+
+        Max
+    }
+}

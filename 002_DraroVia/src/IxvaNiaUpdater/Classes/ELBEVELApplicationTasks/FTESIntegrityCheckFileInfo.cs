@@ -1,0 +1,9 @@
+namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
+{
+    internal struct FTESIntegrityCheckFileInfo
+    {
+        public int _index;
+        public string _filename;
+        public string _hash;
+    }
+}
