@@ -45,7 +45,7 @@ public static class ELBEVELUtilPath
         return stringBuilder.ToString();
     }
 
-    public static string SafeCombine(string path1, string path2)
+    public static string SafeCombine(this string path1, string path2)
     {
         try
         {

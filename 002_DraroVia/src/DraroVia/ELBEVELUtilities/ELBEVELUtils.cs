@@ -19,7 +19,7 @@ public static class ELBEVELUtils
         return val;
     }
 
-    public static T GetStringAsEnum<T>(string value)
+    public static T GetStringAsEnum<T>(this string value)
     {
         return (T)Enum.Parse(typeof(T), value, true);
     }

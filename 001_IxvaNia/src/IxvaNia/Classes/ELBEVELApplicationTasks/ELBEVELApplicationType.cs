@@ -11,6 +11,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
         InstallGameClient,
         UpdateGameClient,
         ExecuteGameClient,
+        CheckingGameClientDone,
         Max
     }
 
@@ -28,6 +29,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
         Integrity,
         NotExists,
         CheckSumError,
+        Target,
         Max
     }
 

@@ -6,7 +6,6 @@ using DraroVia.ELBEVELWindowsForm;
 using DraroVia.ELBEVELUtilities;
 using IxvaNia.Classes.ELBEVELGameClientManager;
 using IxvaNia.Classes.ELBEVELConfiguration;
-using IxvaNia.Classes.ELBEVELNetwork.ELBEVELAuthInterface;
 using Newtonsoft.Json.Linq;
 
 namespace IxvaNia.Classes.ELBEVELNetwork

@@ -17,7 +17,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
         public override void BeginTask()
         {
             CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().ResetAll();
-            CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().SetProgressMainContext(dueTime: 5000);
+            CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().SetProgressMainContext(stringId: 5000);
 
             StartConfigureUpdateFileList(onFinishAction: (List<FTESDownloadAttribute> downloadAttributes) =>
             {
@@ -39,14 +39,14 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                 var launcherFilePath = iter._filePath;
                 var downloadAttribute = new FTESDownloadAttribute
                 {
-                    _downloadURL = CTESGenericSingleton<CTESConfigurationManager>.Instance.CombineGameLauncherFileNameFromCDNAddress(filePath: launcherFilePath),
+                    _downloadURL = CTESGenericSingleton<CTESConfigurationManager>.Instance.CombineGameLauncherFileNameFromCDNAddress(fileName: launcherFilePath),
                     _installURL = CTESGenericSingleton<CTESConfigurationManager>.Instance.CombineGameLauncherFileNameFromGameAppInstallPath(fileName: launcherFilePath)
                 };
 
                 downloadAttributes.Add(downloadAttribute);
             }
 
-            ELBEVELUtils.SafeInvoke(doAction: onFinishAction, downloadAttributes);
+            ELBEVELUtils.SafeInvoke(action: onFinishAction, downloadAttributes);
         }
 
         private void StartUpdatingOfConfiguredUpdateFileList(List<FTESDownloadAttribute> downloadInfos)
@@ -67,13 +67,13 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                     }
 
                     CTESGenericSingleton<CIxvaNiaManager>.Instance.IsAlreadyCheckedOnce = true;
-                    CTESGenericSingleton<CTESApplicationTaskManager>.Instance.ChangeTask(taskType: ETESApplicationTaskType.CheckingGameLauncher);
+                    CTESGenericSingleton<CTESApplicationTaskManager>.Instance.ChangeTask(applicationTaskType: ETESApplicationTaskType.CheckingGameLauncher);
                 })
             };
 
             downloadFileInfo._downloadAttributes.AddRange(collection: downloadInfos);
 
-            CTESGenericSingleton<CTESNetworkManager>.Instance.StartDownloadFile(downloadFileInfo: downloadFileInfo);
+            CTESGenericSingleton<CTESNetworkManager>.Instance.StartDownloadFile(downloadInfo: downloadFileInfo);
         }
     }
 }

@@ -274,69 +274,6 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
         }
     }
 
-    // Update GameLauncher
-    internal class CTESApplicationTaskUpdateGameLauncher : CTESApplicationTaskBase
-    {
-        // Public => CTESApplicationTaskBase override
-        public override void BeginTask()
-        {
-            // Reset progress bar
-            CTESWFMain wndForm = CTESWindowsFormManager.Instance.GetForm<CTESWFMain>();
-            wndForm.ResetAll();
-            wndForm.SetProgressMainContext(5000);
-
-            // Downloading
-            List<FTESDownloadAttribute> downloadAttributes = new List<FTESDownloadAttribute>();
-
-            List<FIxvaNiaFileInfo> shouldGameClientUpdateFileInfos
-                = CIxvaNiaManager.Instance.GetShouldUpdateGameLauncherFileInfos();
-
-            int maxCount = shouldGameClientUpdateFileInfos.Count;
-            for (int iter = 0; iter < maxCount; ++iter)
-            {
-                FTESDownloadAttribute downloadAttribute = new FTESDownloadAttribute();
-
-                downloadAttribute._downloadURL
-                   = CTESConfigurationManager.Instance.GetLatestGameLauncherDownloadURL()
-                   + shouldGameClientUpdateFileInfos[iter]._filePath;
-                downloadAttribute._installURL
-                    = CTESConfigurationManager.Instance.GetLatestGameLauncherInstallURL();
-                downloadAttribute._installFile
-                    = shouldGameClientUpdateFileInfos[iter]._filePath;
-                downloadAttribute._downloadHash
-                   = shouldGameClientUpdateFileInfos[iter]._fileHash;
-
-                downloadAttributes.Add(downloadAttribute);
-            }
-
-            // 딜리게이트 추가
-            FTESDownloadFileInfo downloadFileInfo = new FTESDownloadFileInfo();
-            downloadFileInfo._downloadAttributes = downloadAttributes;
-            downloadFileInfo._downloadCompleteAction = (FTESDownloadCompleteData downloadCompleteData) =>
-            {
-                if (string.Empty == downloadCompleteData._errorMessage)
-                {
-                    CIxvaNiaManager.Instance.IsAlreadyCheckedOnce = true;
-                    CTESApplicationTaskManager.Instance.ChangeTask(ETESApplicationTaskType.CheckingGameLauncher);
-                }
-                else
-                {
-                    if (DialogResult.OK == MessageBox.Show(downloadCompleteData._errorMessage))
-                    {
-                        Application.Exit();
-                    }
-                }
-            };
-
-            CTESNetworkManager.Instance.StartDownloadFile(downloadFileInfo);
-        }
-
-        public override void EndTask()
-        {
-
-        }
-    }
-
     // Execute GameLauncher
     internal class CTESApplicationTaskExecuteGameLauncher : CTESApplicationTaskBase
     {

@@ -1,9 +1,0 @@
-namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
-{
-    public enum ETESDownloadMode
-    {
-        None,
-        WebClient,
-        Max
-    }
-}

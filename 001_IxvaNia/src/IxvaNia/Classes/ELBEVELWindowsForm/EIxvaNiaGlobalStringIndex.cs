@@ -1,0 +1,21 @@
+namespace IxvaNia.Classes.ELBEVELWindowsForm
+{
+    public enum EIxvaNiaGlobalStringIndex
+    {
+        RemoteIsInMaintenance = 1000,
+        InvalidGameLauncherRouterInfo = 1001,
+        InvalidGameLauncherUpdaterManifest = 1002,
+        NeedMoreUpdateAtGameLauncherUpdater = 1003,
+        FailedOfExecutedGameLauncherUpdater = 1004,
+        ProgressCheckingManifest = 1005,
+        ProgressCheckedManifest = 1006,
+        ProgressStartInstallGameClient = 1007,
+        ProgressSuccessOfInstallGameClient = 1008,
+        InstallContactCaption = 1009,
+        InstallContactMessageFormat = 1010,
+        NotFixedDriveName = 1011,
+        NotReadyDrive = 1012,
+        NotHavedCapacityDriveName = 1013,
+        ProgressLanuchGame = 1014,
+    }
+}
