@@ -391,8 +391,10 @@ namespace IxvaNia
         // Event callbacks
         void OnEvent_Load(object sender, EventArgs e)
         {
-            // Setup runs on Load, after the designer has built and laid out every control, and
-            // HideForm is called right after it.
+            // Setup runs on the first Load, after the designer has built and laid out every control,
+            // and HideForm is called right after it. Mono raises Load again whenever the handle is
+            // recreated, so the handler detaches itself.
+            this.Load -= this.OnEvent_Load;
             InitializeForm();
             HideForm();
         }

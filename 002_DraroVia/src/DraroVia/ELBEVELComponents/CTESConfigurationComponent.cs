@@ -19,8 +19,8 @@ namespace DraroVia.ELBEVELComponents
 
         public string GetCompanyName() { return "QuavoNex"; }
         public string GetGameAppName() { return "StellaFantasy"; }
-        public string GetRemoteNotificationAddress() { return "https://notification.launcher.example/"; }
-        public string GetRemoteRouterAddress() { return "https://auth.launcher.example/router"; }
+        public string GetRemoteNotificationAddress() { return ELBEVELUtilRegistry.GetRegistryValue<string>(GetGameAppRegistryKeyPath(), "RemoteNotificationAddress") ?? "https://notification.launcher.example/"; }
+        public string GetRemoteRouterAddress() { return ELBEVELUtilRegistry.GetRegistryValue<string>(GetGameAppRegistryKeyPath(), "RemoteRouterAddress") ?? "https://auth.launcher.example/router"; }
 
         public void SetCDNAddress(string cdnAddress) { this._cdnAddress = cdnAddress; }
         public string GetCDNAddress() { return this._cdnAddress; }

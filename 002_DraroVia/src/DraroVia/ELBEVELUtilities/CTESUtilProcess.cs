@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
@@ -56,9 +57,32 @@ public static class CTESUtilProcess
         return false;
     }
 
+    /// <summary>
+    /// Process.GetProcessesByName that also finds the programs Mono runs: Mono names every other
+    /// managed process after the runtime (mono-sgen), so the program is read from the first ".exe"
+    /// of its command line in /proc, where there is one.
+    /// </summary>
+    public static Process[] GetProcessesByName(string processName)
+    {
+        return Process.GetProcesses().Where(process =>
+        {
+            try
+            {
+                var commandLineFile = $"/proc/{process.Id}/cmdline";
+                var program = File.Exists(commandLineFile) ? File.ReadAllText(commandLineFile).Split('\0').FirstOrDefault(arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)) : null;
+                return string.Equals(process.ProcessName, processName, StringComparison.OrdinalIgnoreCase)
+                       || (program != null && string.Equals(Path.GetFileNameWithoutExtension(program), processName, StringComparison.OrdinalIgnoreCase));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }).ToArray();
+    }
+
     public static bool IsRunningProcess(string processName)
     {
-        var processList = Process.GetProcessesByName(processName);
+        var processList = GetProcessesByName(processName);
         if (processList.Length != 0) return true;
 
         return false;
@@ -66,7 +90,7 @@ public static class CTESUtilProcess
 
     public static Process CheckForAlreadyRunningProcess(string processName)
     {
-        var processList = Process.GetProcessesByName(processName);
+        var processList = GetProcessesByName(processName);
         if (processList.Length != 0) return processList[0];
 
         return null;
@@ -75,7 +99,7 @@ public static class CTESUtilProcess
     public static Process CheckForDuplicateRunningProcesses()
     {
         var current = Process.GetCurrentProcess();
-        var processList = Process.GetProcessesByName(current.ProcessName);
+        var processList = GetProcessesByName(current.ProcessName);
 
         if (processList.Length > 1)
             for (var index = 0; index < processList.Length; index++)

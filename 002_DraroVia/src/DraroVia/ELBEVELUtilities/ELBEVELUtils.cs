@@ -93,11 +93,18 @@ public static class ELBEVELUtils
                 var userName = Environment.UserName;
 
                 var folderName = Path.GetDirectoryName(fileName);
-                var directoryInfo = Directory.GetAccessControl(folderName);
-                var fileSecurity = new FileSystemAccessRule(userName, FileSystemRights.FullControl,
-                    AccessControlType.Deny);
-                directoryInfo.RemoveAccessRule(fileSecurity);
-                Directory.SetAccessControl(folderName, directoryInfo);
+                try
+                {
+                    var directoryInfo = Directory.GetAccessControl(folderName);
+                    var fileSecurity = new FileSystemAccessRule(userName, FileSystemRights.FullControl,
+                        AccessControlType.Deny);
+                    directoryInfo.RemoveAccessRule(fileSecurity);
+                    Directory.SetAccessControl(folderName, directoryInfo);
+                }
+                catch (PlatformNotSupportedException)
+                {
+                    // Mono has no access control lists, so there is no deny rule to lift.
+                }
 
                 var fileInfo = new FileInfo(fileName);
                 fileInfo.IsReadOnly = false;
@@ -209,6 +216,9 @@ public static class ELBEVELUtils
     {
         try
         {
+            // A control without a handle marshals through its top-level form, as .NET does; Mono does not.
+            if (!control.IsHandleCreated) control = control.TopLevelControl ?? control;
+
             if (control.InvokeRequired)
                 control.BeginInvoke(actionCallback);
             else if (actionCallback != null) actionCallback.Invoke();

@@ -37,7 +37,7 @@ namespace IxvaNiaUpdater.Classes
             CTESConfigurationManager.Instance.InitializeManager();
 
             // Localization Manager
-            string localizationFileName = Process.GetCurrentProcess().MainModule.FileName;
+            string localizationFileName = System.Windows.Forms.Application.ExecutablePath;
             string moduleName = Path.GetFileName(localizationFileName);
             string localizationFullFileName = Path.Combine(localizationFileName.Replace(moduleName, ""), "Languages\\Language.data");
 

@@ -135,7 +135,7 @@ namespace IxvaNia.Classes.ELBEVELGameClientManager
         public bool IsAlreadyGameRunning()
         {
             String gameClientProcessName = CTESGenericSingleton<CTESConfigurationManager>.Instance.GetGameClientProcessName();
-            Process[] runningGameProcesses = System.Diagnostics.Process.GetProcessesByName(gameClientProcessName);
+            Process[] runningGameProcesses = CTESUtilProcess.GetProcessesByName(gameClientProcessName);
 
             return runningGameProcesses.Length > 0;
         }

@@ -140,7 +140,7 @@ namespace IxvaNiaUpdater.Classes.IxvaNia
 
         public bool IsAlreadyRunning()
         {
-            return Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1;
+            return CTESUtilProcess.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1;
         }
 
         public void FocusOnRunningProcess()
@@ -148,7 +148,7 @@ namespace IxvaNiaUpdater.Classes.IxvaNia
             try
             {
                 Process currentProcess = Process.GetCurrentProcess();
-                Process[] processes = Process.GetProcessesByName(currentProcess.ProcessName);
+                Process[] processes = CTESUtilProcess.GetProcessesByName(currentProcess.ProcessName);
                 foreach (Process targetProcess in processes)
                 {
                     if (targetProcess.Id == currentProcess.Id)
