@@ -460,22 +460,22 @@ namespace IxvaNia
 
         void OnEvent_Home(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(@"https://www.game-portal.example/");
+            CTESUtilProcess.OpenPage(@"https://www.game-portal.example/");
         }
 
         void OnEvent_Market(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(@"https://marketplace.game-portal.example/");
+            CTESUtilProcess.OpenPage(@"https://marketplace.game-portal.example/");
         }
 
         void OnEvent_Twitter(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(@"https://twitter.com/ExampleGamePortal");
+            CTESUtilProcess.OpenPage(@"https://twitter.com/ExampleGamePortal");
         }
 
         void OnEvent_Discord(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(@"http://discord.gg/examplegameportal");
+            CTESUtilProcess.OpenPage(@"http://discord.gg/examplegameportal");
         }
 
         protected override void WndProc( ref Message m ) 

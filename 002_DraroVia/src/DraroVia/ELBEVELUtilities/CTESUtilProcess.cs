@@ -60,7 +60,7 @@ public static class CTESUtilProcess
     /// <summary>
     /// Process.GetProcessesByName that also finds the programs Mono runs: Mono names every other
     /// managed process after the runtime (mono-sgen), so the program is read from the first ".exe"
-    /// of its command line in /proc, where there is one.
+    /// on the command line of a mono process in /proc, where there is one.
     /// </summary>
     public static Process[] GetProcessesByName(string processName)
     {
@@ -69,7 +69,8 @@ public static class CTESUtilProcess
             try
             {
                 var commandLineFile = $"/proc/{process.Id}/cmdline";
-                var program = File.Exists(commandLineFile) ? File.ReadAllText(commandLineFile).Split('\0').FirstOrDefault(arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)) : null;
+                var arguments = File.Exists(commandLineFile) ? File.ReadAllText(commandLineFile).Split('\0') : new[] { "" };
+                var program = Path.GetFileName(arguments[0]).StartsWith("mono") ? arguments.FirstOrDefault(arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)) : null;
                 return string.Equals(process.ProcessName, processName, StringComparison.OrdinalIgnoreCase)
                        || (program != null && string.Equals(Path.GetFileNameWithoutExtension(program), processName, StringComparison.OrdinalIgnoreCase));
             }
@@ -78,6 +79,18 @@ public static class CTESUtilProcess
                 return false;
             }
         }).ToArray();
+    }
+
+    /// <summary>
+    /// Opens a web page in the user's browser. Mono 6.6 and later no longer hand a URL to the
+    /// desktop through Process.Start, so on Linux the page goes to xdg-open.
+    /// </summary>
+    public static void OpenPage(string url)
+    {
+        if (Environment.OSVersion.Platform == PlatformID.Unix)
+            Process.Start("xdg-open", url);
+        else
+            Process.Start(url);
     }
 
     public static bool IsRunningProcess(string processName)
