@@ -33,6 +33,9 @@ public class CTESGameServer
     /// <summary>Every path asked for, in order.</summary>
     public ConcurrentQueue<string> Requests { get; } = new ConcurrentQueue<string>();
 
+    /// <summary>Called with each path before it is answered, e.g. to change the content meanwhile.</summary>
+    public Action<string> OnRequest { get; set; }
+
     public CTESGameServer(int port, string contentDirectory, bool isMaintenance = false)
     {
         _address = $"http://127.0.0.1:{port}/";
@@ -79,6 +82,7 @@ public class CTESGameServer
             Console.WriteLine($"{context.Request.HttpMethod} {path}");
             try
             {
+                OnRequest?.Invoke(path);
                 Answer(context.Response, path);
             }
             catch (Exception e)
