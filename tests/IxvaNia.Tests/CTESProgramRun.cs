@@ -19,7 +19,6 @@ namespace IxvaNia.Tests
     {
         private volatile bool _isMainReturned;
         private Form _window;
-        private bool _isWindowWatched;
         private readonly Dictionary<string, List<string>> _watched = new Dictionary<string, List<string>>();
 
         public void Start(string applicationType, string[] commands, string languageFile)
@@ -47,29 +46,37 @@ namespace IxvaNia.Tests
 
         private Form Window => _window ??= CTESWindowsFormManager.Instance.FindForm<Form>();
 
-        /// <summary>Main returned; for a window created before Main, Application.Exit closed it.</summary>
-        public bool HasExited => _isMainReturned || (_isWindowWatched && _window.IsDisposed);
+        /// <summary>
+        /// Main returned, or Application.Exit closed the window (Mono may leave the message loop
+        /// running when Exit comes from another thread).
+        /// </summary>
+        public bool HasExited => _isMainReturned || Window?.IsDisposed == true;
 
         public bool HasWindow => Window != null;
 
-        /// <summary>Answers the message box shown now, if there is one, and returns its caption and text.</summary>
-        public string[] Answer(DialogResult answer)
+        private static Form MessageBox()
         {
-            Form box;
             try
             {
-                box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+                return Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
             }
             catch (InvalidOperationException)
             {
                 return null;
             }
+        }
 
+        public bool HasMessageBox => MessageBox() != null;
+
+        /// <summary>Answers the message box shown now, if there is one, and returns its caption and text.</summary>
+        public string[] Answer(DialogResult answer)
+        {
+            var box = MessageBox();
             if (box == null)
                 return null;
             var text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
             var caption = box.Text;
-            box.Invoke(new Action(() => box.DialogResult = answer));
+            box.BeginInvoke(new Action(() => box.DialogResult = answer));
             return new[] { caption, text };
         }
 
@@ -91,7 +98,12 @@ namespace IxvaNia.Tests
         private object OnWindow(Func<Control, object> action, string control)
         {
             Func<object> onUiThread = () => action(control == "" ? Window : CTESTestBench.Field(Window, control));
-            return Window.IsHandleCreated ? Window.Invoke(onUiThread) : onUiThread();
+            if (!Window.IsHandleCreated)
+                return onUiThread();
+            var call = Window.BeginInvoke(onUiThread);
+            if (!call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)))
+                throw new TimeoutException("the window's thread does not answer");
+            return Window.EndInvoke(call);
         }
 
         private void OnWindow(Action<Control> action, string control)
@@ -111,7 +123,6 @@ namespace IxvaNia.Tests
         {
             _window = (Form)typeof(CTESWindowsFormManager).GetMethod("GetForm").MakeGenericMethod(Type.GetType(windowType, true))
                 .Invoke(CTESWindowsFormManager.Instance, null);
-            _isWindowWatched = true;
             foreach (var name in controls)
             {
                 var control = CTESTestBench.Field(_window, name);

@@ -171,8 +171,9 @@ namespace IxvaNia.Tests
         public void EndRuns()
         {
             KillStandIns();
+            // A program that a failed test left waiting may keep its domain from unloading.
             foreach (var domain in _domains)
-                AppDomain.Unload(domain);
+                System.Threading.Tasks.Task.Run(() => AppDomain.Unload(domain)).Wait(5000);
             _domains.Clear();
         }
 
@@ -216,6 +217,13 @@ namespace IxvaNia.Tests
         {
             var startInfo = new ProcessStartInfo("mono", $"\"{exe}\" {arguments}") { UseShellExecute = false, WorkingDirectory = TestDirectory };
             return Process.Start(startInfo);
+        }
+
+        /// <summary>The command line a started stand-in recorded beside itself.</summary>
+        public static string WaitForArgs(string file, string what)
+        {
+            WaitFor(() => File.Exists(file) && new FileInfo(file).Length > 0, what);
+            return File.ReadAllText(file);
         }
 
         /// <summary>Starts the game client stand-in under another program's name.</summary>

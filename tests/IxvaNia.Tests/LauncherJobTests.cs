@@ -33,9 +33,11 @@ namespace IxvaNia.Tests
             return (T)run.Read(control, property);
         }
 
+        /// <summary>Waits for the Play button, shown from the window's own thread.</summary>
         private static void WaitForPlay(CTESProgramRun run)
         {
             CTESTestBench.WaitFor(() => run.HasWindow && Read<bool>(run, "BTN_ExecuteGame", "Visible"), "the Play button");
+            Assert.False(Read<bool>(run, "BTN_ExecuteGame", "InvokeRequired"));
         }
 
         /// <summary>Ends a run that waits for the user, as the Escape key does.</summary>
@@ -163,8 +165,7 @@ namespace IxvaNia.Tests
             _bench.WaitForExit(_bench.Run(typeof(CTESApplication)));
 
             _bench.AssertMatchesManifest("GameLauncherUpdaterFiles", "IxvaNiaUpdaterManifest.xml", Path.GetDirectoryName(UpdaterArgs));
-            CTESTestBench.WaitFor(() => File.Exists(UpdaterArgs), "the updater to start");
-            Assert.Equal($"-CDN={_bench.Address}/cdn -OnRunningAtGameLauncher", File.ReadAllText(UpdaterArgs));
+            Assert.Equal($"-CDN={_bench.Address}/cdn -OnRunningAtGameLauncher", CTESTestBench.WaitForArgs(UpdaterArgs, "the updater to start"));
         }
 
         [Fact]
@@ -196,8 +197,10 @@ namespace IxvaNia.Tests
         public void L5_MainWindow_ShowsTheVersionAndThePatchButton()
         {
             var launcher = _bench.Run(typeof(CTESApplication), Updated);
-            CTESTestBench.WaitFor(() => launcher.HasWindow && Read<bool>(launcher, "", "Visible"), "the window");
-            CTESTestBench.WaitFor(() => Read<bool>(launcher, "BTN_PatchInProgress", "Visible"), "the patch button");
+            CTESTestBench.WaitFor(() => launcher.HasMessageBox, "the install question");
+
+            Assert.True(Read<bool>(launcher, "", "Visible"));
+            Assert.True(Read<bool>(launcher, "BTN_PatchInProgress", "Visible"));
 
             Assert.Equal("v.1.0.2", Read<string>(launcher, "LBL_GameLauncherVersion", "Text"));
             Assert.Equal(_bench.English((int)ETESLocalization_GlobalIndex.PatchInProgress), Read<string>(launcher, "BTN_PatchInProgress", "Text"));
@@ -284,8 +287,7 @@ namespace IxvaNia.Tests
 
             Assert.Equal(manifestChecks + 1, _bench.RequestsSoFar().Count(request => request.EndsWith("ELBEVELGameClientManifest.xml")));
             var args = Path.Combine(_bench.InstallPath, "ELBEVELGame", CTESTestBench.GameClientName + ".args");
-            CTESTestBench.WaitFor(() => File.Exists(args), "the game client to start");
-            Assert.Equal($"-CDN={_bench.Address}/cdn -Auth={_bench.Address}/auth -Login={_bench.Address}/login -USEALLAVAILABLECORES", File.ReadAllText(args));
+            Assert.Equal($"-CDN={_bench.Address}/cdn -Auth={_bench.Address}/auth -Login={_bench.Address}/login -USEALLAVAILABLECORES", CTESTestBench.WaitForArgs(args, "the game client to start"));
         }
 
         [Fact]
@@ -377,7 +379,7 @@ namespace IxvaNia.Tests
 
             _bench.WaitForExit(_bench.Run(typeof(CTESApplication)));
 
-            Assert.False(Directory.Exists(downloads));
+            CTESTestBench.WaitFor(() => !Directory.Exists(downloads), "the Downloads folder to go", 10);
         }
     }
 }

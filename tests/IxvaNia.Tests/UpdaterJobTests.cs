@@ -103,8 +103,7 @@ namespace IxvaNia.Tests
         {
             _bench.WaitForExit(_bench.Run(typeof(Updater), Cdn));
 
-            CTESTestBench.WaitFor(() => File.Exists(LauncherArgs), "the launcher to start");
-            Assert.Equal("-AlreadyGameLauncherUpdated", File.ReadAllText(LauncherArgs));
+            Assert.Equal("-AlreadyGameLauncherUpdated", CTESTestBench.WaitForArgs(LauncherArgs, "the launcher to start"));
         }
 
         [Fact]
