@@ -68,12 +68,17 @@ namespace IxvaNia.Tests
 
         public bool HasMessageBox => MessageBox() != null;
 
+        private Form _answeredBox;
+
+        public bool IsAnswered => MessageBox() != _answeredBox;
+
         /// <summary>Answers the message box shown now, if there is one, and returns its caption and text.</summary>
         public string[] Answer(DialogResult answer)
         {
             var box = MessageBox();
             if (box == null)
                 return null;
+            _answeredBox = box;
             var text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
             var caption = box.Text;
             box.BeginInvoke(new Action(() => box.DialogResult = answer));

@@ -40,7 +40,7 @@ namespace IxvaNia.Tests
 
         private readonly CTESConfigurationComponent _configuration = new CTESConfigurationComponent();
         private readonly Dictionary<int, string> _english;
-        private readonly List<AppDomain> _domains = new List<AppDomain>();
+        private readonly List<Action> _restores = new List<Action>();
 
         public string TestDirectory { get; } = Path.GetDirectoryName(typeof(CTESTestBench).Assembly.Location);
         public string Root { get; } = Path.Combine(Path.GetTempPath(), "IxvaNiaTests-" + Guid.NewGuid().ToString("N"));
@@ -146,8 +146,9 @@ namespace IxvaNia.Tests
                 ApplicationBase = TestDirectory,
                 ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile,
             };
+            // The domain stays until the tests end: unloading one whose program a failed test left
+            // waiting can bring the test host down.
             var domain = AppDomain.CreateDomain("program run", null, setup);
-            _domains.Add(domain);
             return (CTESProgramRun)domain.CreateInstanceAndUnwrap(typeof(CTESProgramRun).Assembly.FullName, typeof(CTESProgramRun).FullName);
         }
 
@@ -164,17 +165,44 @@ namespace IxvaNia.Tests
         {
             string[] box = null;
             WaitFor(() => (box = program.Answer(answer)) != null, "a message box");
+            WaitFor(() => program.IsAnswered, "the message box to close");
             return (box[0], box[1]);
         }
 
-        /// <summary>Ends the program runs of a test and the stand-ins they started.</summary>
+        /// <summary>
+        /// Until the test ends, rewrites a content file whenever a request ends with requestEnd:
+        /// the CDN changes under the program between its manifest and its download.
+        /// </summary>
+        public void ChangeContentOnRequest(string requestEnd, string relativePath, int size)
+        {
+            var seed = 1;
+            Server.OnRequest = path =>
+            {
+                if (path.EndsWith(requestEnd))
+                    WriteContent(relativePath, size, ++seed);
+            };
+            _restores.Add(() =>
+            {
+                Server.OnRequest = null;
+                WriteContent(relativePath, size);
+            });
+        }
+
+        /// <summary>The server's maintenance flag, set until the test ends.</summary>
+        public void SetMaintenance()
+        {
+            var flag = Path.Combine(Content, "maintenance");
+            File.WriteAllText(flag, "");
+            _restores.Add(() => File.Delete(flag));
+        }
+
+        /// <summary>Ends the program runs of a test and the stand-ins they started, and restores the content.</summary>
         public void EndRuns()
         {
             KillStandIns();
-            // A program that a failed test left waiting may keep its domain from unloading.
-            foreach (var domain in _domains)
-                System.Threading.Tasks.Task.Run(() => AppDomain.Unload(domain)).Wait(5000);
-            _domains.Clear();
+            _restores.ForEach(restore => restore());
+            _restores.Clear();
+
         }
 
         public static void WaitFor(Func<bool> condition, string what, int seconds = 30)
@@ -243,8 +271,10 @@ namespace IxvaNia.Tests
             foreach (var process in CTESUtilProcess.GetProcessesByName(name))
                 if (process.Id != Process.GetCurrentProcess().Id)
                 {
+                    // A stand-in that a child program started is not this process's child: Mono
+                    // may not see it end, so the wait is bounded.
                     process.Kill();
-                    process.WaitForExit();
+                    process.WaitForExit(5000);
                 }
         }
 

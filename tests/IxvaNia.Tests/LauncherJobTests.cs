@@ -75,40 +75,26 @@ namespace IxvaNia.Tests
         [Fact]
         public void L1_StartGuard_SecondLauncherExitsAtOnceAskingNothing()
         {
-            File.WriteAllText(Path.Combine(_bench.Content, "maintenance"), "");
-            try
-            {
-                var first = _bench.StartProcess(Path.Combine(_bench.TestDirectory, CTESTestBench.LauncherName + ".exe"));
-                CTESTestBench.WaitFor(() => _bench.RequestsSoFar().Length == 1, "the first launcher's notification check");
+            _bench.SetMaintenance();
+            var first = _bench.StartProcess(Path.Combine(_bench.TestDirectory, CTESTestBench.LauncherName + ".exe"));
+            CTESTestBench.WaitFor(() => _bench.RequestsSoFar().Length == 1, "the first launcher's notification check");
 
-                var second = _bench.StartProcess(Path.Combine(_bench.TestDirectory, CTESTestBench.LauncherName + ".exe"));
+            var second = _bench.StartProcess(Path.Combine(_bench.TestDirectory, CTESTestBench.LauncherName + ".exe"));
 
-                Assert.True(second.WaitForExit(20000), "the second launcher did not exit");
-                Assert.False(first.HasExited);
-                Assert.Single(_bench.RequestsSoFar());
-            }
-            finally
-            {
-                File.Delete(Path.Combine(_bench.Content, "maintenance"));
-            }
+            Assert.True(second.WaitForExit(20000), "the second launcher did not exit");
+            Assert.False(first.HasExited);
+            Assert.Single(_bench.RequestsSoFar());
         }
 
         [Fact]
         public void L2_ServiceCheck_MaintenanceShowsItsMessageAndAsksNothingMore()
         {
-            File.WriteAllText(Path.Combine(_bench.Content, "maintenance"), "");
-            try
-            {
-                var launcher = _bench.Run(typeof(CTESApplication));
+            _bench.SetMaintenance();
+            var launcher = _bench.Run(typeof(CTESApplication));
 
-                Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.RemoteIsInMaintenance), _bench.Answer(launcher).text);
-                _bench.WaitForExit(launcher);
-                Assert.Equal(new[] { "/notification" }, _bench.RequestsSoFar());
-            }
-            finally
-            {
-                File.Delete(Path.Combine(_bench.Content, "maintenance"));
-            }
+            Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.RemoteIsInMaintenance), _bench.Answer(launcher).text);
+            _bench.WaitForExit(launcher);
+            Assert.Equal(new[] { "/notification" }, _bench.RequestsSoFar());
         }
 
         [Fact]
@@ -171,26 +157,13 @@ namespace IxvaNia.Tests
         [Fact]
         public void L4_UpdaterHandOff_StillWrongAfterTheUpdateShowsAMessageAndExits()
         {
-            // Each manifest the launcher asks for lists a file that the CDN has changed since.
-            var seed = 1;
-            _bench.Server.OnRequest = path =>
-            {
-                if (path.EndsWith("/IxvaNiaUpdaterManifest.xml"))
-                    _bench.WriteContent("GameLauncherUpdaterFiles/Data/Updater.dat", 5000, ++seed);
-            };
-            try
-            {
-                var launcher = _bench.Run(typeof(CTESApplication));
+            // Each manifest the launcher asks for lists a newer file than the one it downloaded before.
+            _bench.ChangeContentOnRequest("/IxvaNiaUpdaterManifest.xml", "GameLauncherUpdaterFiles/Data/Updater.dat", 5000);
+            var launcher = _bench.Run(typeof(CTESApplication));
 
-                Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.NeedMoreUpdateAtGameLauncherUpdater), _bench.Answer(launcher).text);
-                _bench.WaitForExit(launcher);
-                Assert.False(File.Exists(UpdaterArgs));
-            }
-            finally
-            {
-                _bench.Server.OnRequest = null;
-                _bench.WriteContent("GameLauncherUpdaterFiles/Data/Updater.dat", 5000);
-            }
+            Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.NeedMoreUpdateAtGameLauncherUpdater), _bench.Answer(launcher).text);
+            _bench.WaitForExit(launcher);
+            Assert.False(File.Exists(UpdaterArgs));
         }
 
         [Fact]
@@ -254,23 +227,11 @@ namespace IxvaNia.Tests
         {
             _bench.InstallGame();
             File.WriteAllText(Path.Combine(_bench.InstallPath, "ELBEVELGame", "Content", "GameData.pak"), "changed");
-            _bench.Server.OnRequest = path =>
-            {
-                if (path.EndsWith("/GameData.pak"))
-                    _bench.WriteContent("GameClientFiles/Content/GameData.pak", 70000, 2);
-            };
-            try
-            {
-                var launcher = _bench.Run(typeof(CTESApplication), Updated);
+            _bench.ChangeContentOnRequest("/GameData.pak", "GameClientFiles/Content/GameData.pak", 70000);
+            var launcher = _bench.Run(typeof(CTESApplication), Updated);
 
-                Assert.Equal(_bench.English((int)ETESLocalization_GlobalIndex.FilesCheckingEssentialUpdateFail), _bench.Answer(launcher).text);
-                _bench.WaitForExit(launcher);
-            }
-            finally
-            {
-                _bench.Server.OnRequest = null;
-                _bench.WriteContent("GameClientFiles/Content/GameData.pak", 70000);
-            }
+            Assert.Equal(_bench.English((int)ETESLocalization_GlobalIndex.FilesCheckingEssentialUpdateFail), _bench.Answer(launcher).text);
+            _bench.WaitForExit(launcher);
         }
 
         [Fact]

@@ -78,24 +78,12 @@ namespace IxvaNia.Tests
         [Fact]
         public void U3_LauncherUpdate_StillWrongAfterTheUpdateShowsAMessageAndExits()
         {
-            _bench.Server.OnRequest = path =>
-            {
-                if (path.EndsWith("/Language.data"))
-                    _bench.WriteContent("GameLauncherFiles/Languages/Language.data", 3000, 2);
-            };
-            try
-            {
-                var updater = _bench.Run(typeof(Updater), Cdn);
+            _bench.ChangeContentOnRequest("/Language.data", "GameLauncherFiles/Languages/Language.data", 3000);
+            var updater = _bench.Run(typeof(Updater), Cdn);
 
-                Assert.Equal(_bench.English(ELBEVELLocaleString.ETESWindowString.ETESWindowString_Information_PleaseRestartAfterDownloadComplete), _bench.Answer(updater).text);
-                _bench.WaitForExit(updater);
-                Assert.False(File.Exists(LauncherArgs));
-            }
-            finally
-            {
-                _bench.Server.OnRequest = null;
-                _bench.WriteContent("GameLauncherFiles/Languages/Language.data", 3000);
-            }
+            Assert.Equal(_bench.English(ELBEVELLocaleString.ETESWindowString.ETESWindowString_Information_PleaseRestartAfterDownloadComplete), _bench.Answer(updater).text);
+            _bench.WaitForExit(updater);
+            Assert.False(File.Exists(LauncherArgs));
         }
 
         [Fact]
