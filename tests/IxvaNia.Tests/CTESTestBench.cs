@@ -165,7 +165,8 @@ namespace IxvaNia.Tests
         {
             string[] box = null;
             WaitFor(() => (box = program.Answer(answer)) != null, "a message box");
-            WaitFor(() => program.IsAnswered, "the message box to close");
+            // The answer is given again while the same box stays open: Mono now and then drops it.
+            WaitFor(() => program.IsAnswered || program.Answer(answer) == null, "the message box to close");
             return (box[0], box[1]);
         }
 
