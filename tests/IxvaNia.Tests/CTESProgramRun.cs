@@ -81,6 +81,8 @@ namespace IxvaNia.Tests
             _answeredBox = box;
             var text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
             var caption = box.Text;
+            // Set here and again on the box's thread, which the posted call also wakes.
+            box.DialogResult = answer;
             box.BeginInvoke(new Action(() => box.DialogResult = answer));
             return new[] { caption, text };
         }
@@ -105,10 +107,15 @@ namespace IxvaNia.Tests
             Func<object> onUiThread = () => action(control == "" ? Window : CTESTestBench.Field(Window, control));
             if (!Window.IsHandleCreated)
                 return onUiThread();
-            var call = Window.BeginInvoke(onUiThread);
-            if (!call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)))
-                throw new TimeoutException("the window's thread does not answer");
-            return Window.EndInvoke(call);
+            // A call posted while Mono recreates the window's handle can be lost: post it again.
+            for (var attempt = 0; attempt < 4; ++attempt)
+            {
+                var call = Window.BeginInvoke(onUiThread);
+                if (call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(5)))
+                    return Window.EndInvoke(call);
+            }
+
+            throw new TimeoutException("the window's thread does not answer");
         }
 
         private void OnWindow(Action<Control> action, string control)
