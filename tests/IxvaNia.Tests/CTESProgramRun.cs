@@ -105,12 +105,22 @@ namespace IxvaNia.Tests
         private object OnWindow(Func<Control, object> action, string control)
         {
             Func<object> onUiThread = () => action(control == "" ? Window : CTESTestBench.Field(Window, control));
-            if (!Window.IsHandleCreated)
-                return onUiThread();
-            // A call posted while Mono recreates the window's handle can be lost: post it again.
+            // A call posted while Mono recreates the window's handle can be lost, or refused when
+            // the handle goes after the check: post it again.
             for (var attempt = 0; attempt < 4; ++attempt)
             {
-                var call = Window.BeginInvoke(onUiThread);
+                if (!Window.IsHandleCreated)
+                    return onUiThread();
+                IAsyncResult call;
+                try
+                {
+                    call = Window.BeginInvoke(onUiThread);
+                }
+                catch (InvalidOperationException)
+                {
+                    Thread.Sleep(100);
+                    continue;
+                }
                 if (call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(5)))
                     return Window.EndInvoke(call);
             }
