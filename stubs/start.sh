@@ -37,6 +37,7 @@ XML
 
 echo "Install folder: $work/install"
 export MONO_IOMAP=all LD_LIBRARY_PATH=$root/stubs/user32/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
+export FONTCONFIG_FILE=$root/stubs/fonts.conf
 cd "$launcher_out"
 mono StellaFantasyLauncher.exe
 wait $server
