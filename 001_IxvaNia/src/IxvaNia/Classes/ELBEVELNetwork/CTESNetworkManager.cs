@@ -63,22 +63,29 @@ namespace IxvaNia.Classes.ELBEVELNetwork
             jsonText = jsonText.Replace("\n", "");
             jsonText = jsonText.Replace("\t", "");
 
-            // json 객체로 파싱
-            JObject parseJsonData = JObject.Parse(jsonText);
+            try
+            {
+                // json 객체로 파싱
+                JObject parseJsonData = JObject.Parse(jsonText);
 
-            // cdn 주소 가져오기
-            string cdnAddress = ELBEVELUtils.RemoveLastCharacterFromString(parseJsonData["cdn"].ToString(), '/');
+                // cdn 주소 가져오기
+                string cdnAddress = ELBEVELUtils.RemoveLastCharacterFromString(parseJsonData["cdn"].ToString(), '/');
 
-            // auth 주소 가져오기
-            string authAddress = ELBEVELUtils.RemoveLastCharacterFromString(parseJsonData["auth"].ToString(), '/');
+                // auth 주소 가져오기
+                string authAddress = ELBEVELUtils.RemoveLastCharacterFromString(parseJsonData["auth"].ToString(), '/');
 
-            // login 주소 가져오기
-            string loginAddress = ELBEVELUtils.RemoveLastCharacterFromString(parseJsonData["login"].ToString(), '/');
+                // login 주소 가져오기
+                string loginAddress = ELBEVELUtils.RemoveLastCharacterFromString(parseJsonData["login"].ToString(), '/');
 
-            // 리모트 라우터 정보 세팅
-            SetRemoteRouterInfos(cdnAddress, authAddress, loginAddress);
+                // 리모트 라우터 정보 세팅
+                SetRemoteRouterInfos(cdnAddress, authAddress, loginAddress);
 
-            return true;
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         // 리모트 라우터 정보 세팅
