@@ -159,6 +159,8 @@ namespace IxvaNia.Tests
             return _watched[control].Where(text => text != null).ToArray();
         }
 
+        public System.Net.SecurityProtocolType SecurityProtocol => System.Net.ServicePointManager.SecurityProtocol;
+
         public string[] RouterAddresses()
         {
             var network = Classes.ELBEVELNetwork.CTESNetworkManager.Instance;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using DraroVia.ELBEVELComponents;
 using DraroVia.ELBEVELComponents.ELBEVELDownloadModes;
+using DraroVia.ELBEVELCustomControls;
 using DraroVia.ELBEVELLocalization;
 using DraroVia.ELBEVELUtilities;
 using DraroVia.ELBEVELWindowsForm.ELBEVELWindow;
@@ -186,17 +187,20 @@ namespace IxvaNia.Tests
         }
 
         [Fact]
-        public void Download_AGroupReportsEachCountAndCompletesOnce()
+        public void Download_AGroupReportsEachCountAndCompletesOnce_AlsoAfterAClearAndANewInit()
         {
             var (component, counts, completions) = NewDownloadComponent();
+            component.ClearComponent();
+            component.InitComponent(ETESDownloadMode.WebClient);
             var target = Path.Combine(_bench.Root, Guid.NewGuid().ToString("N"));
             var files = new[] { "GameClientFiles/ELBEVEL.exe", "GameClientFiles/Content/GameData.pak", "GameLauncherUpdaterFiles/Data/Updater.dat" };
 
-            component.StartDownloadFile(files.Select(file => new FTESDownloadAttribute
+            // On a thread of its own: a component left without its mode shows a message box and waits.
+            System.Threading.Tasks.Task.Run(() => component.StartDownloadFile(files.Select(file => new FTESDownloadAttribute
             {
                 _downloadURL = $"{_bench.Address}/cdn/StellaFantasy/{file}",
                 _installURL = Path.Combine(target, file),
-            }).ToList());
+            }).ToList()));
             CTESTestBench.WaitFor(() => completions.Count == 1 && counts.Count == 3, "the group download");
             System.Threading.Thread.Sleep(300);
 
@@ -204,6 +208,25 @@ namespace IxvaNia.Tests
             Assert.Single(completions);
             Assert.Equal("", completions[0]._errorMessage);
             Assert.All(files, file => Assert.Equal(File.ReadAllBytes(Path.Combine(_bench.Content, file)), File.ReadAllBytes(Path.Combine(target, file))));
+        }
+
+        [Fact]
+        public void FlatButton_RepaintsWhenHoveredPressedReleasedAndLeft()
+        {
+            using (var button = new TESCCFlatButton { Size = new System.Drawing.Size(40, 20) })
+            {
+                button.CreateControl();
+                var repaints = 0;
+                button.Invalidated += (sender, e) => ++repaints;
+                var mouse = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 5, 5, 0);
+
+                CTESTestBench.Raise(button, "OnMouseEnter", EventArgs.Empty);
+                CTESTestBench.Raise(button, "OnMouseDown", mouse);
+                CTESTestBench.Raise(button, "OnMouseUp", mouse);
+                CTESTestBench.Raise(button, "OnMouseLeave", EventArgs.Empty);
+
+                Assert.Equal(4, repaints);
+            }
         }
 
         [Fact]

@@ -58,11 +58,11 @@ namespace IxvaNia.Tests
         }
 
         [Fact]
-        public void U2_Cdn_TakenFromTheCommandLineWithQuotesStrippedAndAnyCaseKey()
+        public void U2_Cdn_TakenFromTheCommandLineWithQuotesStrippedAnyCaseKeyAndEqualsSignsKept()
         {
-            _bench.StartProcess(UpdaterExe, $"\"-cdn='{_bench.Address}/cdn'\"");
+            _bench.StartProcess(UpdaterExe, $"\"-cdn='{_bench.Address}/cdn/build=2'\"");
 
-            CTESTestBench.WaitFor(() => _bench.RequestsSoFar().Contains("/cdn/StellaFantasy/GameLauncherFiles/IxvaNiaManifest.xml"), "the launcher manifest request");
+            CTESTestBench.WaitFor(() => _bench.RequestsSoFar().Contains("/cdn/build=2/StellaFantasy/GameLauncherFiles/IxvaNiaManifest.xml"), "the launcher manifest request");
         }
 
         [Fact]
@@ -70,9 +70,11 @@ namespace IxvaNia.Tests
         {
             File.WriteAllText(Path.Combine(_bench.InstallPath, CTESTestBench.LauncherName + ".exe"), "changed");
 
-            _bench.WaitForExit(_bench.Run(typeof(Updater), Cdn));
+            var updater = _bench.Run(typeof(Updater), Cdn);
+            _bench.WaitForExit(updater);
 
             _bench.AssertMatchesManifest("GameLauncherFiles", "IxvaNiaManifest.xml", _bench.InstallPath);
+            Assert.False(updater.SecurityProtocol.HasFlag(System.Net.SecurityProtocolType.Ssl3), "the updater allows SSL 3.0");
         }
 
         [Fact]

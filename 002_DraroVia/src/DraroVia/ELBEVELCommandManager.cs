@@ -30,7 +30,7 @@ internal class CTESCommandManager : CTESGenericSingleton<CTESCommandManager>
         foreach (var command in commandLineArgs)
             if (command.StartsWith("-"))
             {
-                var commandInfo = command.Remove(0, 1).Split('=');
+                var commandInfo = command.Remove(0, 1).Split(new[] { '=' }, 2);
                 switch (commandInfo.Length)
                 {
                     case 1:

@@ -35,7 +35,7 @@ namespace DraroVia.ELBEVELComponents
 
         private void SetDownloadMode(ELBEVELDownloadModes.ETESDownloadMode downloadMode)
         {
-            if (downloadMode == this._downloadModeType)
+            if (downloadMode == this._downloadModeType && this._downloadModeBase != null)
                 return;
 
             if (this._downloadModeBase != null)
@@ -187,7 +187,7 @@ namespace DraroVia.ELBEVELComponents
 
                 client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, false);
 
-                var result = client.BeginConnect(ipAddress, portNumber, null, null).AsyncWaitHandle.WaitOne();
+                var result = client.BeginConnect(ipAddress, portNumber, null, null).AsyncWaitHandle.WaitOne(5000) && client.Connected;
                 if (!result)
                 {
                     var noInternetConnectionMessage = CTESLocalizationManager.Instance.GetGlobalString(10003);

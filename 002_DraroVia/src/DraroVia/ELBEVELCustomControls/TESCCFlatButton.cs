@@ -55,6 +55,7 @@ namespace DraroVia.ELBEVELCustomControls
         private void OnEvent_Paint(object sender, PaintEventArgs e)
         {
             var backgroundRect = new Rectangle(0, 0, this.Width, this.Height);
+            using var foreBrush = new SolidBrush(this.ForeColor);
             e.Graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
 
             switch (this._currentButtonState)
@@ -86,7 +87,7 @@ namespace DraroVia.ELBEVELCustomControls
 
             if (this._customTextLocation.X >= 0 || this._customTextLocation.Y >= 0)
             {
-                e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor),
+                e.Graphics.DrawString(this.Text, this.Font, foreBrush,
                     this._customTextLocation.X, this._customTextLocation.Y);
                 return;
             }
@@ -99,7 +100,7 @@ namespace DraroVia.ELBEVELCustomControls
             drawPositionX += this._textPosBias.X;
             drawPositionY += this._textPosBias.Y;
 
-            e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), drawPositionX, drawPositionY);
+            e.Graphics.DrawString(this.Text, this.Font, foreBrush, drawPositionX, drawPositionY);
         }
 
         private bool _isKeepHoverState = false;
@@ -107,12 +108,14 @@ namespace DraroVia.ELBEVELCustomControls
         {
             base.OnMouseDown(e);
             _currentButtonState = ETESButtonState.Pressed;
+            Invalidate();
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
             _currentButtonState = _isKeepHoverState ? ETESButtonState.Hover : ETESButtonState.Normal;
+            Invalidate();
         }
 
         protected override void OnMouseEnter(EventArgs e)
@@ -120,6 +123,7 @@ namespace DraroVia.ELBEVELCustomControls
             base.OnMouseEnter(e);
             _currentButtonState = ETESButtonState.Hover;
             _isKeepHoverState = true;
+            Invalidate();
         }
 
         protected override void OnMouseLeave(EventArgs e)
@@ -127,6 +131,7 @@ namespace DraroVia.ELBEVELCustomControls
             base.OnMouseLeave(e);
             _currentButtonState = ETESButtonState.Normal;
             _isKeepHoverState = false;
+            Invalidate();
         }
     }
 }

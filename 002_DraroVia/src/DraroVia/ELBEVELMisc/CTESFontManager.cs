@@ -32,8 +32,8 @@ internal class CTESFontManager : CTESGenericSingleton<CTESFontManager>
             var pointer = Marshal.AllocCoTaskMem(font.Length);
             Marshal.Copy(font, 0, pointer, font.Length);
 
+            // The collection reads its fonts from this memory for as long as they are used, so it stays allocated.
             privateFonts.AddMemoryFont(pointer, font.Length);
-            Marshal.FreeCoTaskMem(pointer);
 
             var length = privateFonts.Families.Length;
             for (var index = 0; index < length; ++index)

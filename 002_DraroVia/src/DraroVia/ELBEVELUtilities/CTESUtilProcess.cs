@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
@@ -39,9 +40,9 @@ public static class CTESUtilProcess
             try
             {
                 if (arguments.Length > 1)
-                    Process.Start(filename, arguments.ToString());
+                    Process.Start(filename, arguments.ToString())?.Dispose();
                 else
-                    Process.Start(filename);
+                    Process.Start(filename)?.Dispose();
                 return true;
             }
             catch (Exception e)
@@ -125,6 +126,7 @@ public static class CTESUtilProcess
     public static void FocusProcess(Process process)
     {
         var placement = new FTESWindowPlacement();
+        placement.length = Marshal.SizeOf(placement);
         ELBEVELUtilExtern.GetWindowPlacement(process.MainWindowHandle, ref placement);
         if (placement.showCmd == 2)
         {

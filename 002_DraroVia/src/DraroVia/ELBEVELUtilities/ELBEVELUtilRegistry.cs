@@ -24,7 +24,7 @@ public static class ELBEVELUtilRegistry
     {
         try
         {
-            var registryKey = Registry.CurrentUser.OpenSubKey(registryKeyPath);
+            using var registryKey = Registry.CurrentUser.OpenSubKey(registryKeyPath);
             if (registryKey == null)
                 return default;
 

@@ -39,7 +39,7 @@ public static class ELBEVELUtils
     public static string RemoveLastCharacterFromString(string sourceString, char separatorChar)
     {
         var index = sourceString.LastIndexOf(separatorChar);
-        if (index > 0) return sourceString.Remove(index, 1);
+        if (index >= 0) return sourceString.Remove(index, 1);
 
         return sourceString;
     }

@@ -25,8 +25,7 @@ namespace IxvaNiaUpdater.Classes
             ServicePointManager.Expect100Continue = true;
             ServicePointManager.ServerCertificateValidationCallback = ((s, cert, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; });
             ServicePointManager.SecurityProtocol
-                = SecurityProtocolType.Ssl3
-                | SecurityProtocolType.Tls
+                = SecurityProtocolType.Tls
                 | SecurityProtocolType.Tls11
                 | SecurityProtocolType.Tls12;
 

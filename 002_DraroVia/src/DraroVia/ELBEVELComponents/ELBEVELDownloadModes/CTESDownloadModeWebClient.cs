@@ -85,6 +85,10 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
                         {
                             args.Error.ToString();
                         }
+                        else
+                        {
+                            args.Result.Close();
+                        }
                     });
 
                     webClient.OpenReadAsync(new Uri(urlAddress));
