@@ -9,8 +9,8 @@ root=$(cd "$(dirname "$0")/.." && pwd)
 port=${PORT:-18080}
 dotnet build "$root/IxvaNia.slnx" -nologo -v q -clp:ErrorsOnly
 
-launcher_out=$root/001_IxvaNia/src/IxvaNia/bin/Debug/net48
-updater_out=$root/002_DraroVia/src/IxvaNiaUpdater/bin/Debug/net48
+launcher_out=$root/src/IxvaNia/bin/Debug/net48
+updater_out=$root/src/IxvaNiaUpdater/bin/Debug/net48
 work=$(mktemp -d /tmp/launcher-run.XXXXXX)
 content=$work/content
 mkdir -p "$content/GameClientFiles/Content" "$work/install"
