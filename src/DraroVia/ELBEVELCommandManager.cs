@@ -5,9 +5,9 @@ namespace DraroVia;
 
 public struct FTESCommandFamilyData
 {
-    public FTESCommandFamilyData(string commandFamilyData, string[] commands)
+    public FTESCommandFamilyData(string commandFamilyName, string[] commands)
     {
-        _commandFamilyName = commandFamilyData;
+        _commandFamilyName = commandFamilyName;
         _commands = new List<string>();
         _commands.AddRange(commands);
     }
@@ -19,7 +19,7 @@ public struct FTESCommandFamilyData
 internal class CTESCommandManager : CTESGenericSingleton<CTESCommandManager>
 {
     private Dictionary<string, string> _commands = new();
-    private Dictionary<string, FTESCommandFamilyData> _commondFamilyDatas = new();
+    private Dictionary<string, FTESCommandFamilyData> _commandFamilyDatas = new();
 
 
     public void ParseCommands()
@@ -64,12 +64,12 @@ internal class CTESCommandManager : CTESGenericSingleton<CTESCommandManager>
         return targetString;
     }
 
-    public void RegistCommandFamilyData(string commonFamilyName, string[] commonds)
+    public void RegisterCommandFamilyData(string commandFamilyName, string[] commands)
     {
-        if (_commondFamilyDatas.ContainsKey(commonFamilyName))
-            _commondFamilyDatas[commonFamilyName]._commands.AddRange(commonds);
+        if (_commandFamilyDatas.ContainsKey(commandFamilyName))
+            _commandFamilyDatas[commandFamilyName]._commands.AddRange(commands);
         else
-            _commondFamilyDatas.Add(commonFamilyName, new FTESCommandFamilyData(commonFamilyName, commonds));
+            _commandFamilyDatas.Add(commandFamilyName, new FTESCommandFamilyData(commandFamilyName, commands));
     }
 
     public string GetCommandValue(string commandKey)
@@ -82,8 +82,8 @@ internal class CTESCommandManager : CTESGenericSingleton<CTESCommandManager>
 
     public string GetCommandValueByFamilyName(string commandFamilyName)
     {
-        if (_commondFamilyDatas.ContainsKey(commandFamilyName))
-            foreach (var command in _commondFamilyDatas[commandFamilyName]._commands)
+        if (_commandFamilyDatas.ContainsKey(commandFamilyName))
+            foreach (var command in _commandFamilyDatas[commandFamilyName]._commands)
                 if (HasCommand(command))
                     return GetCommandValue(command);
 

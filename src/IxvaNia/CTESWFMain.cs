@@ -434,7 +434,7 @@ namespace IxvaNia
             }
         }
 
-        void OnEvent_Minimalize(object sender, EventArgs e)
+        void OnEvent_Minimize(object sender, EventArgs e)
         {
             // The form has no system minimize box, so this custom top-bar button is the only
             // on-screen way to minimize it.
@@ -856,7 +856,7 @@ namespace IxvaNia
             this.BTN_Minimize.TabIndex = 15;
             this.BTN_Minimize.TabStop = false;
             this.BTN_Minimize.UseVisualStyleBackColor = true;
-            this.BTN_Minimize.Click += new System.EventHandler(this.OnEvent_Minimalize);
+            this.BTN_Minimize.Click += new System.EventHandler(this.OnEvent_Minimize);
             // 
             // BTN_Close
             // 

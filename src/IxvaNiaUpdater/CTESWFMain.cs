@@ -199,7 +199,7 @@ namespace IxvaNiaUpdater
             }
         }
         //.................................................................................................................................................
-        private void OnEvent_Minimalize(object sender, EventArgs e)
+        private void OnEvent_Minimize(object sender, EventArgs e)
         {
             WindowState = FormWindowState.Minimized;
         }

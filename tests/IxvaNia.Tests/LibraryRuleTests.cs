@@ -148,13 +148,13 @@ namespace IxvaNia.Tests
             var file = TempFile(string.Format(Manifest, Entry("StellaFantasyLauncher.exe") + Entry("../Evil.dll") + Entry("/etc/Evil.dll")
                                                         + Entry("Languages/../../Evil.dll") + Entry("Languages/./Language.data") + Entry("Languages/../Readme.txt")));
 
-            Assert.True(manager.ParseGameLuancherManifest(file));
+            Assert.True(manager.ParseGameLauncherManifest(file));
 
             Assert.Equal(new[] { "StellaFantasyLauncher.exe", "Languages/./Language.data", "Languages/../Readme.txt" },
                 manager.GetLatestGameLauncherFileInfos().Skip(before).Select(info => info._filePath));
             Assert.False(File.Exists(file));
-            Assert.False(manager.ParseGameLuancherManifest(file));
-            Assert.False(manager.ParseGameLuancherManifest(TempFile("<Other>" + Entry("a") + "</Other>")));
+            Assert.False(manager.ParseGameLauncherManifest(file));
+            Assert.False(manager.ParseGameLauncherManifest(TempFile("<Other>" + Entry("a") + "</Other>")));
         }
 
         [Fact]
@@ -182,7 +182,7 @@ namespace IxvaNia.Tests
             var completions = new List<FTESDownloadCompleteData>();
             component.InitComponent(ETESDownloadMode.WebClient);
             component.SetNotifyAction_DownloadCompleteCountChanged((current, maximum) => counts.Add((current, maximum)));
-            component.SetNotifyAction_DownloadComplate(data => completions.Add(data));
+            component.SetNotifyAction_DownloadComplete(data => completions.Add(data));
             return (component, counts, completions);
         }
 

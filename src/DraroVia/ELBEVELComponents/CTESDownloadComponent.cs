@@ -72,7 +72,7 @@ namespace DraroVia.ELBEVELComponents
             this._downloadProgressNotifyAction = downloadProgressNotifyAction;
         }
 
-        public void SetNotifyAction_DownloadComplate(Action<FTESDownloadCompleteData> downloadCompleteNotifyAction)
+        public void SetNotifyAction_DownloadComplete(Action<FTESDownloadCompleteData> downloadCompleteNotifyAction)
         {
             this._downloadCompleteNotifyAction = downloadCompleteNotifyAction;
         }

@@ -49,7 +49,7 @@ namespace IxvaNiaUpdater.Classes
             // Application Task Manager
             CTESApplicationTaskManager.Instance.InitializeManager();
 
-            // GameLanucher Manager
+            // GameLauncher Manager
             CIxvaNiaManager.Instance.InitializeManager();
         }
 
@@ -84,7 +84,7 @@ namespace IxvaNiaUpdater.Classes
             // Application Task Manager
             CTESApplicationTaskManager.Instance.FinalizeManager();
 
-            // GameLanucher Manager
+            // GameLauncher Manager
             CIxvaNiaManager.Instance.FinalizeManager();
 
             // Window Form Manager

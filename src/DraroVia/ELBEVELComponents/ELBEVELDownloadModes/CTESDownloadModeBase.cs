@@ -18,10 +18,10 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
         /// <summary>
         /// Download Value Report
         /// </summary>
-        /// <param name="downloadProgressAciton">Downloading Data for GUI</param>
-        public void SetNotifyAction_DownloadProgress(Action<FTESDownloadProgressData> downloadProgressAciton)
+        /// <param name="downloadProgressAction">Downloading Data for GUI</param>
+        public void SetNotifyAction_DownloadProgress(Action<FTESDownloadProgressData> downloadProgressAction)
         {
-            _downloadProgressNotifyAction = downloadProgressAciton;
+            _downloadProgressNotifyAction = downloadProgressAction;
         }
 
         /// <summary>

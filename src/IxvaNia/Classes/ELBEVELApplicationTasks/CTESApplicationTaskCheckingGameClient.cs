@@ -86,8 +86,8 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
             List<FTESGameClientFileInfo> gameClientUpdateFileInfos = new List<FTESGameClientFileInfo>();
 
             var dicAllTasks = new Dictionary<Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo> { };
-            Int32 fileInterityCount = latestGameLauncherFileInfos.Count;
-            for (int i = 0; i < fileInterityCount; ++i)
+            Int32 fileIntegrityCount = latestGameLauncherFileInfos.Count;
+            for (int i = 0; i < fileIntegrityCount; ++i)
             {
                 FTESIntegrityCheckFileInfo integrityCheckFileInfo = new FTESIntegrityCheckFileInfo();
                 integrityCheckFileInfo._index = i;

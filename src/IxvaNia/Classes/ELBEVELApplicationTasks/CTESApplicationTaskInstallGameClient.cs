@@ -177,7 +177,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
             if (driveInfo._remainDriveSize.Bytes <= requireTotalByteSize.Bytes)
             {
                 string requireTotalSizeString = string.Format("{0:0.00} {1}", requireTotalByteSize.LargestWholeNumberDecimalValue, requireTotalByteSize.LargestWholeNumberDecimalSymbol);
-                string errorMessage = string.Format(CTESGenericSingleton<ELBEVELLocalization.CTESLocalizationManager>.Instance.GetGlobalString((int)EIxvaNiaGlobalStringIndex.NotHavedCapacityDriveName), driveInfo._driveName, requireTotalSizeString);
+                string errorMessage = string.Format(CTESGenericSingleton<ELBEVELLocalization.CTESLocalizationManager>.Instance.GetGlobalString((int)EIxvaNiaGlobalStringIndex.NotEnoughCapacityDriveName), driveInfo._driveName, requireTotalSizeString);
                 if (DialogResult.OK == System.Windows.Forms.MessageBox.Show(errorMessage))
                 {
                     System.Windows.Forms.Application.Exit();

@@ -37,7 +37,7 @@ namespace IxvaNia.Classes.ELBEVELNetwork
                 _downloadComponent.SetNotifyAction_DownloadCompleteCountChanged(OnEvent_DownloadCompleteCountChanged);
 
                 // 다운로드 완료 이벤트 조건 바인딩
-                _downloadComponent.SetNotifyAction_DownloadComplate(OnEvent_DownloadComplete);
+                _downloadComponent.SetNotifyAction_DownloadComplete(OnEvent_DownloadComplete);
             }
         }
 

@@ -15,7 +15,7 @@ namespace IxvaNia.Classes.ELBEVELWindowsForm
         InstallContactMessageFormat = 1010,
         NotFixedDriveName = 1011,
         NotReadyDrive = 1012,
-        NotHavedCapacityDriveName = 1013,
-        ProgressLanuchGame = 1014,
+        NotEnoughCapacityDriveName = 1013,
+        ProgressLaunchGame = 1014,
     }
 }

@@ -30,7 +30,7 @@ namespace IxvaNia.Classes.IxvaNiaUpdater
         /// <summary>
         /// 게임 런처 업데이터 매니저 초기화
         /// </summary>
-        public void InitailizeManager()
+        public void InitializeManager()
         {
         }
 

@@ -69,7 +69,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
         }
     }
 
-    // Checking Mainifest
+    // Checking Manifest
     internal class CTESApplicationTaskCheckingManifest : CTESApplicationTaskBase
     {
         // Public => CTESApplicationTaskBase override
@@ -93,7 +93,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                     CIxvaNiaManager.Instance.IsAlreadyCheckedOnce = false;
 
                     // 매니페스트 파일로 해당 데이터 다운로드 파일 리스트 작성
-                    CIxvaNiaManager.Instance.ParseGameLuancherManifest(downloadAttribute._installURL);
+                    CIxvaNiaManager.Instance.ParseGameLauncherManifest(downloadAttribute._installURL);
                     CTESApplicationTaskManager.Instance.ChangeTask(ETESApplicationTaskType.CheckingGameLauncher);
                 }
                 else

@@ -25,7 +25,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELNetwork
                 _downloadComponent.InitComponent(downloadMode);
                 _downloadComponent.SetNotifyAction_DownloadFileChanged(OnEvent_DownloadFileChanged);
                 _downloadComponent.SetNotifyAction_DownloadProgress(OnEvent_DownloadProgressChanged);
-                _downloadComponent.SetNotifyAction_DownloadComplate(OnEvent_DownloadComplete);
+                _downloadComponent.SetNotifyAction_DownloadComplete(OnEvent_DownloadComplete);
             }
         }
 

@@ -41,7 +41,7 @@ namespace IxvaNiaUpdater.Classes.IxvaNia
         }
 
         // Public => Game
-        public bool ParseGameLuancherManifest(string manifestFilename)
+        public bool ParseGameLauncherManifest(string manifestFilename)
         {
             // 파일 확인
             if (!File.Exists(manifestFilename))
