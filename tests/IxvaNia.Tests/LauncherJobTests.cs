@@ -188,7 +188,7 @@ namespace IxvaNia.Tests
             var launcher = _bench.Run(typeof(CTESApplication), Updated);
 
             var (caption, text) = _bench.Answer(launcher);
-            Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.InstallContactCaption), caption);
+            Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.InstallConfirmCaption), caption);
             Assert.Contains(" KB", text);
             WaitForPlay(launcher);
             _bench.AssertMatchesManifest("GameClientFiles", "ELBEVELGameClientManifest.xml", Path.Combine(_bench.InstallPath, "ELBEVELGame"));
@@ -326,8 +326,8 @@ namespace IxvaNia.Tests
             var (caption, text) = _bench.Answer(launcher, DialogResult.Cancel);
             _bench.WaitForExit(launcher);
 
-            var format = _bench.English((int)EIxvaNiaGlobalStringIndex.InstallContactMessageFormat);
-            Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.InstallContactCaption), caption);
+            var format = _bench.English((int)EIxvaNiaGlobalStringIndex.InstallConfirmMessageFormat);
+            Assert.Equal(_bench.English((int)EIxvaNiaGlobalStringIndex.InstallConfirmCaption), caption);
             Assert.StartsWith(format.Substring(0, format.IndexOf("{0}")), text);
         }
 

@@ -115,7 +115,7 @@ namespace DraroVia.ELBEVELComponents
             this._downloadModeBase.DownloadStringAsync(uri);
         }
 
-        public void StartDownloadFile(List<FTESDownloadAttribute> _downloadAttributes)
+        public void StartDownloadFile(List<FTESDownloadAttribute> downloadAttributes)
         {
             if (this._isWorking)
             {
@@ -128,17 +128,17 @@ namespace DraroVia.ELBEVELComponents
 
             this._isWorking = true;
 
-            if (_downloadAttributes.Count > 1)
+            if (downloadAttributes.Count > 1)
                 this._isGroupDownload = true;
             else
                 this._isGroupDownload = false;
 
             this._currentProgressPercentage = 0;
             this._currentDownloadIndex = 0;
-            this._maximumDownloadIndex = _downloadAttributes.Count;
-            this._downloadFileAttributes = _downloadAttributes;
+            this._maximumDownloadIndex = downloadAttributes.Count;
+            this._downloadFileAttributes = downloadAttributes;
 
-            StartDownloadFileAsync(_downloadAttributes.First());
+            StartDownloadFileAsync(downloadAttributes.First());
         }
 
         private void StartDownloadFileAsync(FTESDownloadAttribute downloadAttribute)

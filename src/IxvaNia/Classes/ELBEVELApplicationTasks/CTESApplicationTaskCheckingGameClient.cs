@@ -82,17 +82,17 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
 
         private async void DoCheckingGameClientIntegrityAsync(Action<List<FTESGameClientFileInfo>> onNextAction)
         {
-            List<FTESGameClientFileInfo> latestGameLauncherFileInfos = CTESGenericSingleton<CTESGameClientManager>.Instance.GetLatestGameClientFileInfos();
+            List<FTESGameClientFileInfo> latestGameClientFileInfos = CTESGenericSingleton<CTESGameClientManager>.Instance.GetLatestGameClientFileInfos();
             List<FTESGameClientFileInfo> gameClientUpdateFileInfos = new List<FTESGameClientFileInfo>();
 
             var dicAllTasks = new Dictionary<Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo> { };
-            Int32 fileIntegrityCount = latestGameLauncherFileInfos.Count;
+            Int32 fileIntegrityCount = latestGameClientFileInfos.Count;
             for (int i = 0; i < fileIntegrityCount; ++i)
             {
                 FTESIntegrityCheckFileInfo integrityCheckFileInfo = new FTESIntegrityCheckFileInfo();
                 integrityCheckFileInfo._index = i;
-                integrityCheckFileInfo._filename = CTESConfigurationManager.Instance.CombineGameClientFileNameFromGameAppInstallPath(latestGameLauncherFileInfos[i]._filePath);
-                integrityCheckFileInfo._hash = latestGameLauncherFileInfos[i]._fileHash;
+                integrityCheckFileInfo._filename = CTESConfigurationManager.Instance.CombineGameClientFileNameFromGameAppInstallPath(latestGameClientFileInfos[i]._filePath);
+                integrityCheckFileInfo._hash = latestGameClientFileInfos[i]._fileHash;
 
                 Task<ETESFileIntegrityState> integrityTask = CheckingIntegrityFile(integrityCheckFileInfo);
                 dicAllTasks.Add(integrityTask, integrityCheckFileInfo);
@@ -119,13 +119,13 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
                 {
                     case ETESFileIntegrityState.NotExists:
                         {
-                            gameClientUpdateFileInfos.Add(latestGameLauncherFileInfos[index]);
+                            gameClientUpdateFileInfos.Add(latestGameClientFileInfos[index]);
                         }
                         break;
 
                     case ETESFileIntegrityState.CheckSumError:
                         {
-                            gameClientUpdateFileInfos.Add(latestGameLauncherFileInfos[index]);
+                            gameClientUpdateFileInfos.Add(latestGameClientFileInfos[index]);
                         }
                         break;
 

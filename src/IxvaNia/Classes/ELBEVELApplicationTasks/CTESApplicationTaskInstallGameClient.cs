@@ -27,7 +27,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
 
             StartCheckingInstallGameClientFileInfo(installGameFileInfo =>
             {
-                PleaseContactWithGameInstallation(installGameFileInfo._downloadFileTotalSize, () =>
+                ConfirmGameInstallation(installGameFileInfo._downloadFileTotalSize, () =>
                 {
                     StartCheckingDriveCapacity(installGameFileInfo._downloadFileTotalSize, () =>
                     {
@@ -108,12 +108,12 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
             return true;
         }
 
-        private void PleaseContactWithGameInstallation(ByteSize requireTotalByteSize, System.Action nextAction)
+        private void ConfirmGameInstallation(ByteSize requireTotalByteSize, System.Action nextAction)
         {
             ELBEVELUtils.SafeInvoke(CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>(), () =>
             {
-                string caption = CTESGenericSingleton<ELBEVELLocalization.CTESLocalizationManager>.Instance.GetGlobalString((int)EIxvaNiaGlobalStringIndex.InstallContactCaption);
-                string messageFormat = CTESGenericSingleton<ELBEVELLocalization.CTESLocalizationManager>.Instance.GetGlobalString((int)EIxvaNiaGlobalStringIndex.InstallContactMessageFormat);
+                string caption = CTESGenericSingleton<ELBEVELLocalization.CTESLocalizationManager>.Instance.GetGlobalString((int)EIxvaNiaGlobalStringIndex.InstallConfirmCaption);
+                string messageFormat = CTESGenericSingleton<ELBEVELLocalization.CTESLocalizationManager>.Instance.GetGlobalString((int)EIxvaNiaGlobalStringIndex.InstallConfirmMessageFormat);
                 string requireTotalSizeString = string.Format("{0:0.00} {1}", requireTotalByteSize.LargestWholeNumberDecimalValue, requireTotalByteSize.LargestWholeNumberDecimalSymbol);
                 string message = string.Format(messageFormat, requireTotalSizeString);
 
@@ -191,10 +191,10 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
 
         private void StartInstallGameClientFiles(List<FTESDownloadAttribute> downloadFileInfos, System.Action nextAction)
         {
-            FTESDownloadFileInfo downloadManifestInfo = new FTESDownloadFileInfo();
-            downloadManifestInfo._downloadAttributes = new List<FTESDownloadAttribute>();
-            downloadManifestInfo._downloadAttributes.AddRange(downloadFileInfos);
-            downloadManifestInfo._downloadCompleteAction = new System.Action<FTESDownloadCompleteData>(downloadCompleteData =>
+            FTESDownloadFileInfo downloadFileInfo = new FTESDownloadFileInfo();
+            downloadFileInfo._downloadAttributes = new List<FTESDownloadAttribute>();
+            downloadFileInfo._downloadAttributes.AddRange(downloadFileInfos);
+            downloadFileInfo._downloadCompleteAction = new System.Action<FTESDownloadCompleteData>(downloadCompleteData =>
             {
                 if (string.Empty == downloadCompleteData._errorMessage)
                 {
@@ -207,7 +207,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
                 }
             });
 
-            CTESGenericSingleton<CTESNetworkManager>.Instance.StartDownloadFile(downloadManifestInfo);
+            CTESGenericSingleton<CTESNetworkManager>.Instance.StartDownloadFile(downloadFileInfo);
         }
     }
 }

@@ -110,15 +110,15 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
                 return;
             }
 
-            FTESDriveInfo fELBEVELDriveInfo = new FTESDriveInfo();
-            fELBEVELDriveInfo._driveName = driveInfo.Name;
-            fELBEVELDriveInfo._usageDriveSize = ByteSize.FromBytes(driveInfo.TotalSize - driveInfo.AvailableFreeSpace);
-            fELBEVELDriveInfo._totalDriveSize = ByteSize.FromBytes(driveInfo.TotalSize);
-            fELBEVELDriveInfo._remainDriveSize = ByteSize.FromBytes(driveInfo.AvailableFreeSpace);
-            if (fELBEVELDriveInfo._remainDriveSize.Bytes <= requireTotalByteSize.Bytes)
+            FTESDriveInfo driveSizeInfo = new FTESDriveInfo();
+            driveSizeInfo._driveName = driveInfo.Name;
+            driveSizeInfo._usageDriveSize = ByteSize.FromBytes(driveInfo.TotalSize - driveInfo.AvailableFreeSpace);
+            driveSizeInfo._totalDriveSize = ByteSize.FromBytes(driveInfo.TotalSize);
+            driveSizeInfo._remainDriveSize = ByteSize.FromBytes(driveInfo.AvailableFreeSpace);
+            if (driveSizeInfo._remainDriveSize.Bytes <= requireTotalByteSize.Bytes)
             {
-                string driveNameString = string.Format("{0:0.00} {1}", requireTotalByteSize.LargestWholeNumberDecimalValue, requireTotalByteSize.LargestWholeNumberDecimalSymbol);
-                string driveNotEnoughSpaceFormat = string.Format(CTESGenericSingleton<CTESLocalizationManager>.Instance.GetGlobalString((int)ETESLocalizationGlobalTextKey.DriveNotEnoughSpace), fELBEVELDriveInfo._driveName, driveNameString);
+                string requireTotalSizeString = string.Format("{0:0.00} {1}", requireTotalByteSize.LargestWholeNumberDecimalValue, requireTotalByteSize.LargestWholeNumberDecimalSymbol);
+                string driveNotEnoughSpaceFormat = string.Format(CTESGenericSingleton<CTESLocalizationManager>.Instance.GetGlobalString((int)ETESLocalizationGlobalTextKey.DriveNotEnoughSpace), driveSizeInfo._driveName, requireTotalSizeString);
 
                 if (DialogResult.OK == MessageBox.Show(driveNotEnoughSpaceFormat))
                 {

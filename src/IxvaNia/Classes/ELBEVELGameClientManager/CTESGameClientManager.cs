@@ -154,11 +154,11 @@ namespace IxvaNia.Classes.ELBEVELGameClientManager
                 {
                     String processName = activeProcess.ProcessName;
 
-                    Boolean isSameProcessByComparingStartName = processName.StartsWith(gameClientProcessName);
-                    Boolean isSameProcessByComparingEndName = (processName.CompareTo(gameLauncherProcessName) != 0);
-                    Boolean isSameProcessByComparingName = (processName.CompareTo(gameClientProcessName) != 0);
+                    Boolean isStartedWithGameClientName = processName.StartsWith(gameClientProcessName);
+                    Boolean isNotGameLauncherName = (processName.CompareTo(gameLauncherProcessName) != 0);
+                    Boolean isNotGameClientName = (processName.CompareTo(gameClientProcessName) != 0);
 
-                    if ((true == isSameProcessByComparingStartName) && (true == isSameProcessByComparingEndName) && (true == isSameProcessByComparingName))
+                    if (isStartedWithGameClientName && isNotGameLauncherName && isNotGameClientName)
                     {
                         foundSameProcess = activeProcess;
                     }

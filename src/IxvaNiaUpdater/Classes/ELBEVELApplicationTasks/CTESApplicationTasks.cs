@@ -123,10 +123,10 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
             wndForm.ResetAll();
             wndForm.SetProgressMainContext(4000);
 
-            StartCheckingIntegrity((List<FIxvaNiaFileInfo> gameClientUpdateFileInfos) =>
+            StartCheckingIntegrity((List<FIxvaNiaFileInfo> gameLauncherUpdateFileInfos) =>
             {
                 // 체크 완료 후 파일이 존재 하지 않는 경우
-                if (gameClientUpdateFileInfos.Count > 0)
+                if (gameLauncherUpdateFileInfos.Count > 0)
                 {
                     // 이미 최초 패치 한 번 체크한 경우
                     if (CIxvaNiaManager.Instance.IsAlreadyCheckedOnce)
@@ -141,7 +141,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                     // 최초 패치 하지 않은 경우
                     else
                     {
-                        CIxvaNiaManager.Instance.SetShouldUpdateGameLauncherFileInfos(gameClientUpdateFileInfos);
+                        CIxvaNiaManager.Instance.SetShouldUpdateGameLauncherFileInfos(gameLauncherUpdateFileInfos);
                         CTESApplicationTaskManager.Instance.ChangeTask(ETESApplicationTaskType.UpdateGameLauncher);
                     }
                 }
@@ -173,7 +173,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
             // 비교 대상 리스트
             List<FIxvaNiaFileInfo> latestGameLauncherFileInfos = CIxvaNiaManager.Instance.GetLatestGameLauncherFileInfos();
             // 업데이트 필요 리스트
-            List<FIxvaNiaFileInfo> gameClientUpdateFileInfos = new List<FIxvaNiaFileInfo>();
+            List<FIxvaNiaFileInfo> gameLauncherUpdateFileInfos = new List<FIxvaNiaFileInfo>();
 
             // 파일 개수 만큼 Task Queues
             Dictionary<Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo> dicAllTasks = new Dictionary<Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo>();
@@ -189,7 +189,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                 integrityCheckFileInfo._hash = latestGameLauncherFileInfos[iter]._fileHash;
 
                 // Task
-                Task<ETESFileIntegrityState> checkingIntegrityFileTask = CheckingIntegrityForGameClientFileAsync(integrityCheckFileInfo);
+                Task<ETESFileIntegrityState> checkingIntegrityFileTask = CheckingIntegrityForGameLauncherFileAsync(integrityCheckFileInfo);
                 dicAllTasks.Add(
                     key: checkingIntegrityFileTask,
                     value: integrityCheckFileInfo);
@@ -223,7 +223,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                     case ETESFileIntegrityState.NotExists:
                     case ETESFileIntegrityState.CheckSumError:
                         {
-                            gameClientUpdateFileInfos.Add(latestGameLauncherFileInfos[index]);
+                            gameLauncherUpdateFileInfos.Add(latestGameLauncherFileInfos[index]);
                         }
                         break;
                 }
@@ -246,11 +246,11 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
             dicAllTasks.Clear();
 
             // 온 마친 파일 리스트 전송
-            ELBEVELUtils.SafeInvoke<List<FIxvaNiaFileInfo>>(onNextAction, gameClientUpdateFileInfos);
+            ELBEVELUtils.SafeInvoke<List<FIxvaNiaFileInfo>>(onNextAction, gameLauncherUpdateFileInfos);
         }
 
         // Method : 게임 파일의 ( NotExists , CheckSum, Integrity ) 값 반환
-        private async Task<ETESFileIntegrityState> CheckingIntegrityForGameClientFileAsync(FTESIntegrityCheckFileInfo integrityCheckFileInfo)
+        private async Task<ETESFileIntegrityState> CheckingIntegrityForGameLauncherFileAsync(FTESIntegrityCheckFileInfo integrityCheckFileInfo)
         {
             // 딜레이 : 실제 파일 복사를 보여주기 위해 인위적 딜레이 부여
             await Task.Delay(1);
@@ -353,21 +353,21 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                         break;
                     }
 
-                // CheckingLatestGameClient
+                // CheckingGameLauncher
                 case ETESApplicationTaskType.CheckingGameLauncher:
                     {
                         _currentApplicationTaskBase = new CTESApplicationTaskCheckingGameLauncher();
                         break;
                     }
 
-                // UpdateGameClient
+                // UpdateGameLauncher
                 case ETESApplicationTaskType.UpdateGameLauncher:
                     {
                         _currentApplicationTaskBase = new CTESApplicationTaskUpdateGameLauncher();
                         break;
                     }
 
-                // Start GameClient
+                // ExecuteGameLauncher
                 case ETESApplicationTaskType.ExecuteGameLauncher:
                     {
                         _currentApplicationTaskBase = new CTESApplicationTaskExecuteGameLauncher();
