@@ -128,7 +128,7 @@ public static class CTESUtilProcess
         var placement = new FTESWindowPlacement();
         placement.length = Marshal.SizeOf(placement);
         ELBEVELUtilExtern.GetWindowPlacement(process.MainWindowHandle, ref placement);
-        if (placement.showCmd == 2)
+        if (placement.showCmd == (int)ETESShowWindowType.ShowMinimized)
         {
             if (placement.flags == 0)
                 ELBEVELUtilExtern.ShowWindowAsync(process.MainWindowHandle, ETESShowWindowType.ShowNormal);

@@ -40,15 +40,15 @@ public class ELBEVELUtilCryptography
                 }
             }
         }
-        catch (IOException e)
+        catch (IOException)
         {
             return string.Empty;
         }
-        catch (UnauthorizedAccessException e)
+        catch (UnauthorizedAccessException)
         {
             return string.Empty;
         }
-        catch (Exception e)
+        catch (Exception)
         {
             return string.Empty;
         }
@@ -74,15 +74,15 @@ public class ELBEVELUtilCryptography
                 }
             }
         }
-        catch (IOException e)
+        catch (IOException)
         {
             return string.Empty;
         }
-        catch (UnauthorizedAccessException e)
+        catch (UnauthorizedAccessException)
         {
             return string.Empty;
         }
-        catch (Exception e)
+        catch (Exception)
         {
             return string.Empty;
         }

@@ -30,7 +30,6 @@ public static class ELBEVELUtilDebug
     [Conditional("ELBEVEL_BUILD_HOTFIX")]
     private static void ShowLog(ETESVerbosity verbosity, string message, params object[] args)
     {
-        var length = args.Length;
     }
 
     [Conditional("DEBUG")]

@@ -12,7 +12,7 @@ public static class ELBEVELUtilRegistry
         {
             Registry.SetValue(registryKeyPath, registryValueName, registryValue);
         }
-        catch (Exception e)
+        catch (Exception)
         {
             var registryKey = Registry.CurrentUser.CreateSubKey(registryKeyPath);
             registryKey.SetValue(registryValueName, registryValue);

@@ -113,7 +113,7 @@ public static class ELBEVELUtils
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }

@@ -30,7 +30,7 @@ internal class CTESWindowsFormManager : CTESGenericSingleton<CTESWindowsFormMana
     {
         var formBase = Activator.CreateInstance<T>();
         formBase.InitializeForm();
-        _managedForms.Add(formBase as CTESWindowsFormBase);
+        _managedForms.Add(formBase);
 
         return formBase;
     }
@@ -41,7 +41,6 @@ internal class CTESWindowsFormManager : CTESGenericSingleton<CTESWindowsFormMana
         {
             _managedForms.Remove(formBase);
             formBase.FinalizeForm();
-            formBase = null;
         }
     }
 

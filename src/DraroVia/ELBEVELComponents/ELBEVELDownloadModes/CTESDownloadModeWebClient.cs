@@ -4,6 +4,7 @@ using System.Threading;
 using System.IO;
 using System.Net;
 using System.ComponentModel;
+using DraroVia.ELBEVELUtilities;
 
 namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
 {
@@ -109,7 +110,7 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
             progressData._totalBytesToReceive = e.TotalBytesToReceive;
             progressData._progressPercentage = e.ProgressPercentage;
 
-            DraroVia.ELBEVELUtilities.ELBEVELUtils.SafeInvoke<FTESDownloadProgressData>(_downloadProgressNotifyAction, progressData);
+            ELBEVELUtils.SafeInvoke(_downloadProgressNotifyAction, progressData);
         }
 
         private void OnEvent_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
@@ -121,7 +122,7 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
                 FTESDownloadCompleteData downloadCompleteData = new FTESDownloadCompleteData();
                 downloadCompleteData._errorMessage = string.Empty;
                 downloadCompleteData._downloadString = e.Result;
-                DraroVia.ELBEVELUtilities.ELBEVELUtils.SafeInvoke<FTESDownloadCompleteData>(_downloadCompleteNotifyAction, downloadCompleteData);
+                ELBEVELUtils.SafeInvoke(_downloadCompleteNotifyAction, downloadCompleteData);
             }
             else
             {
@@ -131,7 +132,7 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
 
                 FTESDownloadCompleteData downloadCompleteData = new FTESDownloadCompleteData();
                 downloadCompleteData._errorMessage = messageBuilder.ToString();
-                DraroVia.ELBEVELUtilities.ELBEVELUtils.SafeInvoke<FTESDownloadCompleteData>(_downloadCompleteNotifyAction, downloadCompleteData);
+                ELBEVELUtils.SafeInvoke(_downloadCompleteNotifyAction, downloadCompleteData);
             }
         }
 
@@ -143,7 +144,7 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
             progressData._totalBytesToReceive = e.TotalBytesToReceive;
             progressData._progressPercentage = e.ProgressPercentage;
 
-            DraroVia.ELBEVELUtilities.ELBEVELUtils.SafeInvoke<FTESDownloadProgressData>(_downloadProgressNotifyAction, progressData);
+            ELBEVELUtils.SafeInvoke(_downloadProgressNotifyAction, progressData);
         }
 
         private void OnEvent_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
@@ -154,7 +155,7 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
             {
                 FTESDownloadCompleteData downloadCompleteData = new FTESDownloadCompleteData();
                 downloadCompleteData._errorMessage = string.Empty;
-                DraroVia.ELBEVELUtilities.ELBEVELUtils.SafeInvoke<FTESDownloadCompleteData>(_downloadCompleteNotifyAction, downloadCompleteData);
+                ELBEVELUtils.SafeInvoke(_downloadCompleteNotifyAction, downloadCompleteData);
             }
             else
             {
@@ -164,7 +165,7 @@ namespace DraroVia.ELBEVELComponents.ELBEVELDownloadModes
 
                 FTESDownloadCompleteData downloadCompleteData = new FTESDownloadCompleteData();
                 downloadCompleteData._errorMessage = messageBuilder.ToString();
-                DraroVia.ELBEVELUtilities.ELBEVELUtils.SafeInvoke<FTESDownloadCompleteData>(_downloadCompleteNotifyAction, downloadCompleteData);
+                ELBEVELUtils.SafeInvoke(_downloadCompleteNotifyAction, downloadCompleteData);
             }
         }
     }

@@ -86,8 +86,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
             List<FTESGameClientFileInfo> gameClientUpdateFileInfos = new List<FTESGameClientFileInfo>();
 
             var dicAllTasks = new Dictionary<Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo> { };
-            Int32 fileIntegrityCount = latestGameClientFileInfos.Count;
-            for (int i = 0; i < fileIntegrityCount; ++i)
+            for (int i = 0; i < latestGameClientFileInfos.Count; ++i)
             {
                 FTESIntegrityCheckFileInfo integrityCheckFileInfo = new FTESIntegrityCheckFileInfo();
                 integrityCheckFileInfo._index = i;
@@ -144,7 +143,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
 
                 if (CTESGenericSingleton<CTESGameClientManager>.Instance.IsRunningGameClient == false)
                 {
-                    Int32 valuePercentage = (Int32)(((Single)(currentCount + 1)) / ((Single)maximumCount) * 100.0f);
+                    Int32 valuePercentage = (Int32)((Single)(currentCount + 1) / maximumCount * 100.0f);
 
                     DraroVia.CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().SetProgressSubContext(dicAllTasks[finishedTask]._filename, true);
                     DraroVia.CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().SetProgressPercentage(valuePercentage);

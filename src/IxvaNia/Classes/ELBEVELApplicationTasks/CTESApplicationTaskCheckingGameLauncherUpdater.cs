@@ -104,8 +104,7 @@ namespace IxvaNia.Classes.ELBEVELApplicationTasks
             List<FIxvaNiaUpdaterFileInfo> latestGameLauncherUpdaterFileInfos = CTESGenericSingleton<CIxvaNiaUpdaterManager>.Instance.GetLatestGameLauncherUpdaterFileInfos();
             List<FIxvaNiaUpdaterFileInfo> updateGameLauncherUpdaterFileInfos = new List<FIxvaNiaUpdaterFileInfo>();
             Dictionary<System.Threading.Tasks.Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo> dicAllTasks = new Dictionary<System.Threading.Tasks.Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo>();
-            int fileCount = latestGameLauncherUpdaterFileInfos.Count;
-            for (int ii = 0; ii < fileCount; ++ii)
+            for (int ii = 0; ii < latestGameLauncherUpdaterFileInfos.Count; ++ii)
             {
                 FTESIntegrityCheckFileInfo integrityCheckFileInfo = new FTESIntegrityCheckFileInfo();
                 integrityCheckFileInfo._index = ii;

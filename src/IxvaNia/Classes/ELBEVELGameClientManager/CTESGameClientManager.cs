@@ -90,8 +90,7 @@ namespace IxvaNia.Classes.ELBEVELGameClientManager
 
                 _latestGameClientFileInfos.Clear();
 
-                int manifestNodesCount = manifestNodes.Count;
-                for (Int32 i = 0; i < manifestNodesCount; ++i)
+                for (Int32 i = 0; i < manifestNodes.Count; ++i)
                 {
                     XmlNode manifestNode = manifestNodes[i];
 

@@ -73,10 +73,9 @@ namespace IxvaNia.Classes.IxvaNiaUpdater
 
                 // ManifestDatas 노드 내부탐색 차일드 처리
                 XmlNodeList childLauncherDatas = manifestDatasNode.ChildNodes;
-                int childCount = childLauncherDatas.Count;
 
                 // 차일드 개수 만큼 반복
-                for (int i = 0; i < childCount; ++i)
+                for (int i = 0; i < childLauncherDatas.Count; ++i)
                 {
                     // 차일드 노드를 가져온다
                     XmlNode childNode = childLauncherDatas[i];

@@ -231,7 +231,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                 // 프로그레스 바 갱신 조건
                 maximumCount = dictSize;
                 {
-                    int val = (int)(((float)(currentCount + 1) / (float)maximumCount) * 100f);
+                    int val = (int)((float)(currentCount + 1) / maximumCount * 100f);
 
                     CTESWFMain wndForm = CTESWindowsFormManager.Instance.GetForm<CTESWFMain>();
                     wndForm.SetProgressSubContext(ELBEVELUtilPath.MakeShortPathByLongPath(dicAllTasks[finishedTask]._filename, 50));
@@ -246,7 +246,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
             dicAllTasks.Clear();
 
             // 온 마친 파일 리스트 전송
-            ELBEVELUtils.SafeInvoke<List<FIxvaNiaFileInfo>>(onNextAction, gameLauncherUpdateFileInfos);
+            ELBEVELUtils.SafeInvoke(onNextAction, gameLauncherUpdateFileInfos);
         }
 
         // Method : 게임 파일의 ( NotExists , CheckSum, Integrity ) 값 반환

@@ -98,12 +98,12 @@ namespace IxvaNiaUpdater.Classes.ELBEVELNetwork
         private void OnEvent_DownloadProgressChanged(FTESDownloadProgressData downloadProgressData)
         {
             CTESWFMain wndForm = CTESWindowsFormManager.Instance.GetForm<CTESWFMain>();
-            wndForm.SetProgressBar((int)downloadProgressData._progressPercentage);
+            wndForm.SetProgressBar(downloadProgressData._progressPercentage);
         }
 
         private void OnEvent_DownloadComplete(FTESDownloadCompleteData downloadCompleteData)
         {
-            ELBEVELUtils.SafeInvoke<FTESDownloadCompleteData>(_downloadCompleteAction, downloadCompleteData);
+            ELBEVELUtils.SafeInvoke(_downloadCompleteAction, downloadCompleteData);
         }
     }
 }

@@ -62,8 +62,7 @@ namespace IxvaNiaUpdater.Classes.IxvaNia
                 }
 
                 XmlNodeList manifestChildrenNodeList = manifestDatasNode.ChildNodes;
-                int maxCount = manifestChildrenNodeList.Count;
-                for (int iter = 0; iter < maxCount; ++iter)
+                for (int iter = 0; iter < manifestChildrenNodeList.Count; ++iter)
                 {
                     XmlNode manifestChildNode = manifestChildrenNodeList[iter];
 
@@ -78,7 +77,7 @@ namespace IxvaNiaUpdater.Classes.IxvaNia
                     string name = Path.GetFileName(fileCompletePath);
 
                     FIxvaNiaFileInfo item = new FIxvaNiaFileInfo();
-                    item._fileName = name; ;
+                    item._fileName = name;
                     item._filePath = fileCompletePath;
                     item._fileHash = manifestChildNode.Attributes["FileHash"].Value;
                     item._fileBytes = manifestChildNode.Attributes["FileBytes"].Value;
