@@ -1,12 +1,3 @@
-/*
- * Builds the launcher's borderless main window and exposes setters that a patching or verification
- * process calls to show its progress. The constructor creates the designer controls and registers
- * four font files; InitializeForm, run from the Load handler, then swaps each label's and button's
- * font, resets the label texts and hides both action buttons. Every setter wraps its control
- * update in ELBEVELUtils.SafeBeginInvoke on the target control instead of assigning directly. Mouse
- * handlers on the form and its panels drag the window, and a WndProc override can swallow one
- * system command while the window is minimized and the game client is running.
- */
 using System;
 using System.Drawing;
 using System.Windows.Forms;

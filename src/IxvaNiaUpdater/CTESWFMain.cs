@@ -1,12 +1,3 @@
-/*
- * Shows the updater's status panel: a main line, a detail line and a progress bar over a fixed
- * background, in a borderless window that is centered on screen. The constructor builds the
- * controls and registers the bundled font file. InitializeForm then swaps each label's font for
- * that registered font and clears the designer preview text and value. Every later change to a
- * label or the bar goes through SafeBeginInvoke, which passes the work to the control's UI thread,
- * so update code on any thread can call the public setters. The mouse handlers remember where the
- * left button went down and move the form by that offset.
- */
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -1,11 +1,3 @@
-/*
- * Wraps one configuration component and forwards every call to it. InitializeManager and
- * FinalizeManager start and stop the component, SetCDNAddress hands it an address, and the getters
- * and Combine methods return its values. Each method checks the component reference first. When it
- * is null, the lifecycle and setter calls do nothing, and the getters return String.Empty, or
- * ETESLanguageType.None for the language. The class passes itself as the type argument to
- * CTESGenericSingleton.
- */
 #region Using Directives
 
 using System;
