@@ -105,11 +105,11 @@ namespace IxvaNia
         {
             // The size is read before the update is wrapped, so the lambda captures a plain float
             // rather than reading the old font inside it.
-            float _fontSize = this.LBL_GameLauncherVersion.Font.Size;
+            float fontSize = this.LBL_GameLauncherVersion.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.LBL_GameLauncherVersion, () =>
             {
-                this.LBL_GameLauncherVersion.Font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, _fontSize);
+                this.LBL_GameLauncherVersion.Font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, fontSize);
                 // Replaces the designer text; SetLauncherVersion later writes a value of the form
                 // "v.1.2.3".
                 this.LBL_GameLauncherVersion.Text = "v0.0.0";
@@ -119,15 +119,15 @@ namespace IxvaNia
 
         public void InitializeProgressPercentage()
         {
-            float _fontSize = this.LBL_ProgressPercentage.Font.Size;
+            float fontSize = this.LBL_ProgressPercentage.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.LBL_ProgressPercentage, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Regular, _fontSize);
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Regular, fontSize);
 
                 // When GetFont returns null, the designer font is kept, so the label still
                 // renders.
-                this.LBL_ProgressPercentage.Font = _font == null ? this.LBL_ProgressPercentage.Font : _font;
+                this.LBL_ProgressPercentage.Font = font == null ? this.LBL_ProgressPercentage.Font : font;
                 this.LBL_ProgressPercentage.Text = "0%";
                 this.LBL_ProgressPercentage.Update();
             });
@@ -136,12 +136,12 @@ namespace IxvaNia
 
         public void InitializeProgressMainContext()
         {
-            float _fontSize = this.LBL_ProgressMainContext.Font.Size;
+            float fontSize = this.LBL_ProgressMainContext.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.LBL_ProgressMainContext, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, _fontSize);
-                this.LBL_ProgressMainContext.Font = _font == null ? this.LBL_ProgressMainContext.Font : _font;
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, fontSize);
+                this.LBL_ProgressMainContext.Font = font == null ? this.LBL_ProgressMainContext.Font : font;
                 this.LBL_ProgressMainContext.Text = "";
                 this.LBL_ProgressMainContext.Update();
             });
@@ -149,12 +149,12 @@ namespace IxvaNia
 
         public void InitializeProgressSubContext()
         {
-            float _fontSize = this.LBL_ProgressSubContext.Font.Size;
+            float fontSize = this.LBL_ProgressSubContext.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.LBL_ProgressSubContext, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, _fontSize);
-                this.LBL_ProgressSubContext.Font = _font == null ? this.LBL_ProgressSubContext.Font : _font;
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, fontSize);
+                this.LBL_ProgressSubContext.Font = font == null ? this.LBL_ProgressSubContext.Font : font;
                 this.LBL_ProgressSubContext.Text = "";
                 this.LBL_ProgressSubContext.Update();
             });
@@ -162,13 +162,13 @@ namespace IxvaNia
 
         public void InitializeProgressTime()
         {
-            float _fontSize = this.LBL_ProgressTime.Font.Size;
+            float fontSize = this.LBL_ProgressTime.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.LBL_ProgressTime, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, _fontSize);
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, fontSize);
 
-                this.LBL_ProgressTime.Font = _font == null ? this.LBL_ProgressTime.Font : _font;
+                this.LBL_ProgressTime.Font = font == null ? this.LBL_ProgressTime.Font : font;
                 this.LBL_ProgressTime.Text = "00:00:00 (0 MB/s)";
                 this.LBL_ProgressTime.Update();
             });
@@ -176,13 +176,13 @@ namespace IxvaNia
 
         public void InitializeProgressCount()
         {
-            float _fontSize = this.LBL_ProgressCount.Font.Size;
+            float fontSize = this.LBL_ProgressCount.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.LBL_ProgressCount, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, _fontSize);
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Light, fontSize);
 
-                this.LBL_ProgressCount.Font = _font == null ? this.LBL_ProgressCount.Font : _font;
+                this.LBL_ProgressCount.Font = font == null ? this.LBL_ProgressCount.Font : font;
                 // Shows an empty count until the first SetProgressCount call.
                 this.LBL_ProgressCount.Text = "(0/0)";
                 this.LBL_ProgressCount.Update();
@@ -191,26 +191,26 @@ namespace IxvaNia
 
         public void InitializeCopyRight()
         {
-            float _fontSize = this.LBL_CopyRight.Font.Size;
+            float fontSize = this.LBL_CopyRight.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.LBL_CopyRight, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Regular, _fontSize);
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_Regular, fontSize);
 
-                this.LBL_CopyRight.Font = _font == null ? this.LBL_CopyRight.Font : _font;
+                this.LBL_CopyRight.Font = font == null ? this.LBL_CopyRight.Font : font;
                 this.LBL_CopyRight.Update();
             });
         }
 
         public void InitializeExecuteGameButton()
         {
-            float _fontSize = this.BTN_ExecuteGame.Font.Size;
+            float fontSize = this.BTN_ExecuteGame.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.BTN_ExecuteGame, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_SemiBold, _fontSize);
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_SemiBold, fontSize);
 
-                this.BTN_ExecuteGame.Font = _font == null ? this.BTN_ExecuteGame.Font : _font;
+                this.BTN_ExecuteGame.Font = font == null ? this.BTN_ExecuteGame.Font : font;
                 // Both action buttons start hidden; the callers of SetExecuteGameButton and
                 // SetPatchInProgressButton decide which one appears.
                 this.BTN_ExecuteGame.Visible = false;
@@ -220,13 +220,13 @@ namespace IxvaNia
 
         public void InitializePatchInProgressButton()
         {
-            float _fontSize = this.BTN_PatchInProgress.Font.Size;
+            float fontSize = this.BTN_PatchInProgress.Font.Size;
 
             ELBEVELUtils.SafeBeginInvoke(this.BTN_PatchInProgress, () =>
             {
-                Font _font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_SemiBold, _fontSize);
+                Font font = CTESGenericSingleton<CTESFontManager>.Instance.GetFont((int)ETESFontID.Pretendard_SemiBold, fontSize);
 
-                this.BTN_PatchInProgress.Font = _font == null ? this.BTN_PatchInProgress.Font : _font;
+                this.BTN_PatchInProgress.Font = font == null ? this.BTN_PatchInProgress.Font : font;
                 this.BTN_PatchInProgress.Visible = false;
                 this.BTN_PatchInProgress.Update();
             });
@@ -279,23 +279,20 @@ namespace IxvaNia
         {
             ELBEVELUtils.SafeBeginInvoke(this.LBL_ProgressTime, () =>
             {
-                TimeSpan _timeSpan = TimeSpan.FromSeconds(totalSeconds);
+                TimeSpan timeSpan = TimeSpan.FromSeconds(totalSeconds);
 
-                int _viewHours = _timeSpan.Hours;
-                int _viewMinutes = _timeSpan.Minutes;
-                int _viewSeconds = _timeSpan.Seconds;
                 // Example: 10485760 bytes over 5 seconds gives 10 MB / 5 = 2.00, shown as
                 // "00:00:05(2.00MB/s)".
-                double _viewDownloadSpeed = (((bytesReceived / 1024d) / 1024d) / totalSeconds);
+                double viewDownloadSpeed = bytesReceived / 1024d / 1024d / totalSeconds;
                 // With zero bytes over zero seconds the division gives NaN, and Double.Equals
                 // treats NaN as equal to NaN, so ResetAll's call shows 0.00 here.
-                _viewDownloadSpeed = _viewDownloadSpeed.Equals(Double.NaN) ? 0 : _viewDownloadSpeed;
+                viewDownloadSpeed = viewDownloadSpeed.Equals(Double.NaN) ? 0 : viewDownloadSpeed;
 
                 this.LBL_ProgressTime.Text = string.Format("{0:D2}:{1:D2}:{2:D2}({3:0.00}MB/s)",
-                    _viewHours,
-                    _viewMinutes,
-                    _viewSeconds,
-                    _viewDownloadSpeed);
+                    timeSpan.Hours,
+                    timeSpan.Minutes,
+                    timeSpan.Seconds,
+                    viewDownloadSpeed);
             });
         }
 
