@@ -17,9 +17,9 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
         public override void BeginTask()
         {
             CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().ResetAll();
-            CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().SetProgressMainContext(stringId: 5000);
+            CTESGenericSingleton<CTESWindowsFormManager>.Instance.GetForm<CTESWFMain>().SetProgressMainContext(5000);
 
-            StartConfigureUpdateFileList(onFinishAction: (List<FTESDownloadAttribute> downloadAttributes) =>
+            StartConfigureUpdateFileList(downloadAttributes =>
             {
                 StartUpdatingOfConfiguredUpdateFileList(downloadAttributes);
             });
@@ -34,19 +34,19 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
             var downloadAttributes = new List<FTESDownloadAttribute>();
             var shouldUpdateGameLauncherFileInfos = CTESGenericSingleton<CIxvaNiaManager>.Instance.GetShouldUpdateGameLauncherFileInfos();
 
-            foreach (var iter in shouldUpdateGameLauncherFileInfos)
+            foreach (var gameLauncherFileInfo in shouldUpdateGameLauncherFileInfos)
             {
-                var launcherFilePath = iter._filePath;
+                var launcherFilePath = gameLauncherFileInfo._filePath;
                 var downloadAttribute = new FTESDownloadAttribute
                 {
-                    _downloadURL = CTESGenericSingleton<CTESConfigurationManager>.Instance.CombineGameLauncherFileNameFromCDNAddress(fileName: launcherFilePath),
-                    _installURL = CTESGenericSingleton<CTESConfigurationManager>.Instance.CombineGameLauncherFileNameFromGameAppInstallPath(fileName: launcherFilePath)
+                    _downloadURL = CTESGenericSingleton<CTESConfigurationManager>.Instance.CombineGameLauncherFileNameFromCDNAddress(launcherFilePath),
+                    _installURL = CTESGenericSingleton<CTESConfigurationManager>.Instance.CombineGameLauncherFileNameFromGameAppInstallPath(launcherFilePath)
                 };
 
                 downloadAttributes.Add(downloadAttribute);
             }
 
-            ELBEVELUtils.SafeInvoke(action: onFinishAction, downloadAttributes);
+            ELBEVELUtils.SafeInvoke(onFinishAction, downloadAttributes);
         }
 
         private void StartUpdatingOfConfiguredUpdateFileList(List<FTESDownloadAttribute> downloadInfos)
@@ -54,11 +54,11 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
             var downloadFileInfo = new FTESDownloadFileInfo
             {
                 _downloadAttributes = new List<FTESDownloadAttribute>(),
-                _downloadCompleteAction = new Action<FTESDownloadCompleteData>((FTESDownloadCompleteData downloadCompleteData) =>
+                _downloadCompleteAction = downloadCompleteData =>
                 {
                     if (string.Empty != downloadCompleteData._errorMessage)
                     {
-                        if (DialogResult.OK == MessageBox.Show(text: downloadCompleteData._errorMessage))
+                        if (DialogResult.OK == MessageBox.Show(downloadCompleteData._errorMessage))
                         {
                             Application.Exit();
                         }
@@ -67,13 +67,13 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                     }
 
                     CTESGenericSingleton<CIxvaNiaManager>.Instance.IsAlreadyCheckedOnce = true;
-                    CTESGenericSingleton<CTESApplicationTaskManager>.Instance.ChangeTask(applicationTaskType: ETESApplicationTaskType.CheckingGameLauncher);
-                })
+                    CTESGenericSingleton<CTESApplicationTaskManager>.Instance.ChangeTask(ETESApplicationTaskType.CheckingGameLauncher);
+                }
             };
 
-            downloadFileInfo._downloadAttributes.AddRange(collection: downloadInfos);
+            downloadFileInfo._downloadAttributes.AddRange(downloadInfos);
 
-            CTESGenericSingleton<CTESNetworkManager>.Instance.StartDownloadFile(downloadInfo: downloadFileInfo);
+            CTESGenericSingleton<CTESNetworkManager>.Instance.StartDownloadFile(downloadFileInfo);
         }
     }
 }
