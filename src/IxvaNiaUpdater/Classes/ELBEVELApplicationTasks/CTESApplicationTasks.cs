@@ -179,8 +179,8 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
             Dictionary<Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo> dicAllTasks = new Dictionary<Task<ETESFileIntegrityState>, FTESIntegrityCheckFileInfo>();
 
             // 개수 만큼 Integrity Task 추가
-            int dictSize = latestGameLauncherFileInfos.Count;
-            for (int iter = 0; iter < dictSize; iter++)
+            int fileCount = latestGameLauncherFileInfos.Count;
+            for (int iter = 0; iter < fileCount; iter++)
             {
                 // 전송 파라미터 구성
                 FTESIntegrityCheckFileInfo integrityCheckFileInfo = new FTESIntegrityCheckFileInfo();
@@ -229,7 +229,7 @@ namespace IxvaNiaUpdater.Classes.ELBEVELApplicationTasks
                 }
 
                 // 프로그레스 바 갱신 조건
-                maximumCount = dictSize;
+                maximumCount = fileCount;
                 {
                     int val = (int)((float)(currentCount + 1) / maximumCount * 100f);
 
